@@ -61,7 +61,11 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 				{
 					if (s_Handler == null)
 					{
-                        s_Handler = new StartReadHandler();
+                        // The worker thread is started before the handler is published, so every
+                        // caller gets a handler whose queue runs.
+                        var handler = new StartReadHandler();
+                        handler.InitStartReadHandler();
+                        s_Handler = handler;
                     }
 				}
 			}

@@ -1,0 +1,11 @@
+namespace Siemens.Automation.Pdm.Common.EddAccess.Items
+{
+    /// <summary>
+    /// Class of an EDD item.
+    /// </summary>
+    public enum EddItemClass
+    {
+        Variable = 1,
+        VARIABLE = Variable
+    }
+}

@@ -1,0 +1,10 @@
+namespace Siemens.Automation.Pdm.Common.UiCore.ActionItems
+{
+    /// <summary>
+    /// Result of an action item.
+    /// </summary>
+    public enum ActionResult
+    {
+        NONE
+    }
+}

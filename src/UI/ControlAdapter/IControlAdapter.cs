@@ -1,0 +1,9 @@
+namespace Siemens.Automation.Pdm.UI.ControlAdapter
+{
+    /// <summary>
+    /// A control adapter made by a UI package.
+    /// </summary>
+    public interface IControlAdapter
+    {
+    }
+}
