@@ -16,9 +16,18 @@ namespace Pdm.UI.Tests
     {
         public static readonly string DeviceFile = Path.Combine(Path.GetDirectoryName(typeof(TestEnvironment).Assembly.Location), "device.xml");
 
+        /// <summary>
+        /// The host's main window, open for the whole run on its own thread.
+        /// </summary>
+        public static readonly UiThread MainWindow;
+
         static TestEnvironment()
         {
+            MainWindow = new UiThread(new System.Windows.Forms.Form { Text = "Main window" });
+            Siemens.Automation.Pdm.UI.Basics.MainWindowAccess.MainWindowAccess.DefaultWindow = MainWindow.Form;
             CEddOMApiWrapper.Load(DeviceFile);
+            // The declining package comes first, so every call also passes a package that does not handle it.
+            UIFactory.GetInstance().RegisterUIPackage("Pdm.UI.Tests.dll", typeof(DecliningPackage).FullName, null);
             UIFactory.GetInstance().RegisterUIPackage("Pdm.UI.Tests.dll", typeof(TestPackage).FullName, null);
         }
 

@@ -27,6 +27,7 @@ namespace Pdm.UI.Tests
         public static readonly List<string> Calls = new List<string>();
         public static readonly List<TestProgressDialog> ProgressDialogs = new List<TestProgressDialog>();
         public static IWin32Window LastOwner;
+        public static int LastThreadId;
 
         private static void Record(string call, IWin32Window owner = null)
         {
@@ -34,6 +35,7 @@ namespace Pdm.UI.Tests
             {
                 Calls.Add(call);
                 LastOwner = owner;
+                LastThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             }
         }
 

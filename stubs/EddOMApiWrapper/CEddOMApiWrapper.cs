@@ -51,6 +51,7 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
             public bool Online;
             public bool Answers;
             public bool Connected;
+            public int StepTime;
             public readonly Dictionary<string, EngineAttribute> Attributes = new Dictionary<string, EngineAttribute>();
         }
 
@@ -104,7 +105,8 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
                         : (mEDD_OBJECTCLASS)Enum.Parse(typeof(mEDD_OBJECTCLASS), (string)element.Attribute("class")),
                     Online = (bool?)element.Attribute("online") ?? true,
                     Answers = (bool?)element.Attribute("answers") ?? true,
-                    Connected = (bool?)element.Attribute("connected") ?? false
+                    Connected = (bool?)element.Attribute("connected") ?? false,
+                    StepTime = (int?)element.Attribute("stepTime") ?? 0
                 };
                 foreach (XElement attributeElement in element.Elements("Attribute"))
                 {
@@ -572,8 +574,7 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
         private static int ReadOnce(EngineObject obj, ReadOrder order)
         {
             obj.Connected = true;
-            var statusChanged = new List<string>();
-            int result = Transfer(obj, order.Identifiers, mEDD_COMMUNICATIONSTATE.EDD_COMMUNICATIONSTATE_PERFORM_UPLOAD, attribute =>
+            return Transfer(obj, order.Identifiers, mEDD_COMMUNICATIONSTATE.EDD_COMMUNICATIONSTATE_PERFORM_UPLOAD, attribute =>
             {
                 attribute.Value = attribute.DeviceValues[attribute.NextDeviceValue % attribute.DeviceValues.Length];
                 attribute.NextDeviceValue = (attribute.NextDeviceValue + 1) % attribute.DeviceValues.Length;
@@ -581,7 +582,6 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
                 attribute.Status = (ushort)(attribute.Status & ~(ushort)EDD_ATTRIBUTESTATUS.EDD_STATUS_COMMUNICATION_BROKEN);
                 return wasBroken;
             }, order);
-            return result;
         }
 
         /// <summary>
@@ -614,6 +614,8 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
                     }
                     statusChanged = step(attribute);
                 }
+                // The simulated device takes this long to answer for each identifier.
+                Thread.Sleep(obj.StepTime);
                 if (state == mEDD_COMMUNICATIONSTATE.EDD_COMMUNICATIONSTATE_PERFORM_UPLOAD)
                 {
                     foreach (var handler in Handlers(s_AttributesChanged))
