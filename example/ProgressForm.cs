@@ -6,7 +6,7 @@ using Siemens.Automation.Pdm.UI.SubControls;
 namespace Pdm.Example
 {
     /// <summary>
-    /// The example's progress dialog; closing it by the user asks to abort.
+    /// The example's progress dialog; closing it by the user or Escape asks to abort.
     /// </summary>
     public class ProgressForm : Form, IProgressDialog
     {
@@ -23,6 +23,14 @@ namespace Pdm.Example
             StartPosition = FormStartPosition.CenterParent;
             Controls.AddRange(new Control[] { m_Message, m_Bar, m_Abort });
             m_Abort.Click += (s, e) => AbortClicked?.Invoke(this, EventArgs.Empty);
+            KeyPreview = true;
+            KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Escape)
+                {
+                    AbortClicked?.Invoke(this, EventArgs.Empty);
+                }
+            };
             FormClosing += (s, e) =>
             {
                 if (e.CloseReason == CloseReason.UserClosing && !m_Closing)

@@ -40,6 +40,7 @@ namespace Pdm.UI.Tests
             TestPackage.Answer = System.Windows.Forms.DialogResult.OK;
             TestPackage.Calls.Clear();
             TestPackage.ProgressDialogs.Clear();
+            TestPackage.AbortAtStep = -1;
             return (UIFactory)UIFactory.GetInstance();
         }
 

@@ -54,9 +54,11 @@ namespace Pdm.UI.Tests
         public IMessageLogManager CreateMessageLogManager(bool bWithRegister) { return new TestAdapter(); }
         public IMessageLogManager CreateMessageLogManager(uint hEddObject) { return new TestAdapter(); }
 
+        public static int AbortAtStep = -1;
+
         public IProgressDialog CreateProgressDialog()
         {
-            var dialog = new TestProgressDialog();
+            var dialog = new TestProgressDialog { AbortAtStep = AbortAtStep };
             lock (ProgressDialogs)
             {
                 ProgressDialogs.Add(dialog);
@@ -154,6 +156,8 @@ namespace Pdm.UI.Tests
     {
         public event EventHandler AbortClicked;
         public readonly List<string> Updates = new List<string>();
+        public int AbortAtStep = -1;
+        public int ThreadId;
         public bool IsShown { get; private set; }
         public bool Closed { get; private set; }
         public bool InvokeRequired => false;
@@ -172,6 +176,10 @@ namespace Pdm.UI.Tests
                 {
                     Updates.Add(MessageText + " " + value + "/" + MaxNumberOfSteps);
                 }
+                if (value == AbortAtStep)
+                {
+                    Abort();
+                }
             }
         }
 
@@ -179,8 +187,8 @@ namespace Pdm.UI.Tests
 
         public IAsyncResult BeginInvoke(Delegate method) { method.DynamicInvoke(); return null; }
         public IAsyncResult BeginInvoke(Delegate method, params object[] args) { method.DynamicInvoke(args); return null; }
-        public DialogResult ShowDialog() { IsShown = true; return DialogResult.None; }
-        public DialogResult ShowDialog(IWin32Window owner) { IsShown = true; return DialogResult.None; }
+        public DialogResult ShowDialog() { return ShowDialog(null); }
+        public DialogResult ShowDialog(IWin32Window owner) { IsShown = true; ThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId; return DialogResult.None; }
         public void Abort() { AbortClicked?.Invoke(this, EventArgs.Empty); }
         public void Dispose() { IsShown = false; Closed = true; }
     }
