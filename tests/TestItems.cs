@@ -11,9 +11,16 @@ using Siemens.Automation.Pdm.UI.SubControls;
 namespace Pdm.UI.Tests
 {
     /// <summary>
-    /// An item as a caller hands it in: a variable, method or template.
+    /// A template item as a caller hands it in.
     /// </summary>
-    public class TestItem : IEddItemTemplate
+    public class TestTemplate : TestItem, IEddItemTemplate
+    {
+    }
+
+    /// <summary>
+    /// An item as a caller hands it in: a variable or a method.
+    /// </summary>
+    public class TestItem : IEddItem
     {
         public EddItemClass ItemClass { get; set; } = EddItemClass.Variable;
         public EddItemType ItemType { get; set; }

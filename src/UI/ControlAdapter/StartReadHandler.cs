@@ -1080,6 +1080,10 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                         "EDD_IdentCheck failed --> Do not execute the DD-METHOD!");
                         executeUpload = false;
                         domJob.Valid = false;
+                        lock (m_OpenJobsLock)
+                        {	//Remove this job from Opened JobList, the method is not executed
+                            m_OpenJobs.Remove(job);
+                        }
 
                         int lineNr = 0;
                         int lineIdx = 0;
@@ -1535,6 +1539,11 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 
             //resume all paused activities
             srh.ResumeAllRefreshActions();
+
+            lock (srh.m_OpenJobsLock)
+            {	//Remove this job from Opened JobList
+                srh.m_OpenJobs.Remove(job);
+            }
 
             // this avoids a second run ... used for get refresh start read event
             templateJob.Valid = false;
