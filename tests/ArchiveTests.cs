@@ -23,6 +23,16 @@ namespace Pdm.UI.Tests
                 ? values.Select(v => v.ValueMin).ToArray() : new double[0];
         }
 
+        /// <summary>
+        /// The values follow the device's list, cycling, from wherever the device was.
+        /// </summary>
+        private static void AssertCycle(double[] device, double[] values)
+        {
+            int start = Array.IndexOf(device, values[0]);
+            Assert.True(start >= 0, string.Join(" ", values));
+            Assert.Equal(values.Select((v, i) => device[(start + i) % device.Length]), values);
+        }
+
         private static double[] Changes(double[] values)
         {
             return values.Where((v, i) => i == 0 || values[i - 1] != v).ToArray();
@@ -43,8 +53,8 @@ namespace Pdm.UI.Tests
                 factory.StartCommunication();
                 Assert.True(TestEnvironment.WaitFor(() => Changes(Values(factory, "PV")).Length >= 3));
                 factory.StopCommunication();
-                Assert.Equal(new[] { 1.5, 2.5, 3.5 }, Changes(Values(factory, "PV")).Take(3));
-                Assert.Equal(new[] { 1.0, 2.0 }, Changes(Values(factory, "MODE")).Take(2));
+                AssertCycle(new[] { 1.5, 2.5, 3.5 }, Changes(Values(factory, "PV")));
+                AssertCycle(new[] { 1.0, 2.0 }, Changes(Values(factory, "MODE")));
                 Assert.True(cycles >= 3);
                 Assert.Equal(times.OrderBy(t => t), times);
             }
