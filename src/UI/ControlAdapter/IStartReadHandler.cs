@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Siemens.Automation.Edd.Base.EddOMApiWrapper;
 using Siemens.Automation.Pdm.Common.EddAccess.Items;
 using Siemens.Automation.Pdm.Common.EddAccess.VariableInfo;
-using Siemens.Automation.Pdm.UI.ApplicationViews;
 using Siemens.Automation.Pdm.UI.Basics.ControlAdapter;
 
 namespace Siemens.Automation.Pdm.UI.ControlAdapter
@@ -34,18 +33,6 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 
         bool AddTransfer(uint hEddOmObject, IVariableInfoContainer variableInfoContainer, OwnerInfo ownerInfo, IWin32Window form,
             DLG_MakeChangeLogEntry dlgChangeLogEntry, DLG_JobCompleted dlgJobCompleted);
-
-        bool AddTransfer(uint hEddOmObject, IVariableInfoContainer variableInfoContainer, OwnerInfo ownerInfo, IWin32Window form,
-            Control activeControl, DLG_MakeChangeLogEntry dlgChangeLogEntry, DLG_JobCompleted dlgJobCompleted);
-
-        bool AddTransfer(uint hEddOmObject, IViewWorkingContext viewWorkingContext, IVariableInfoContainer variableInfoContainer,
-            OwnerInfo ownerInfo, DLG_MakeChangeLogEntry dlgChangeLogEntry, DLG_JobCompleted dlgJobCompleted);
-
-        bool AddTransfer(uint hEddOmObject, IViewWorkingContext viewWorkingContext, IVariableInfoContainer variableInfoContainer,
-            OwnerInfo ownerInfo, Control activeControl, DLG_MakeChangeLogEntry dlgChangeLogEntry, DLG_JobCompleted dlgJobCompleted);
-
-        bool AddDoMethod(uint hEddOmObject, IViewWorkingContext viewWorkingContext, IVariableInfoContainer variableInfoContainer,
-            OwnerInfo ownerInfo, Control activeControl, IEddItem methodItem, DLG_MakeChangeLogEntry dlgChangeLogEntry, DLG_JobCompleted dlgJobCompleted);
 
         bool AddDoMethod(uint hEddOmObject, IVariableInfoContainer variableInfoContainer, OwnerInfo ownerInfo, IWin32Window form,
             IEddItem methodItem, DLG_MakeChangeLogEntry dlgChangeLogEntry, DLG_JobCompleted dlgJobCompleted);

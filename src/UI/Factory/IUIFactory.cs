@@ -13,11 +13,5 @@ namespace Siemens.Automation.Pdm.UI.Factory
         CultureInfo CurrentCulture { get; }
 
         bool RegisterUIPackage(string assemblyName, string fullFactoryName, string assemblyVersion);
-
-        bool UnregisterUIPackages();
-
-        bool IsDemoMode { get; }
-
-        event FormEventHandler FormAction;
     }
 }
