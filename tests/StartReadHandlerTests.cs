@@ -102,7 +102,7 @@ namespace Pdm.UI.Tests
             return (string)value;
         }
 
-        private ulong StartRead(uint handle, Func<int> reads, out int[] counter, params string[] identifiers)
+        private ulong StartRead(uint handle, out int[] counter, params string[] identifiers)
         {
             var count = new int[1];
             counter = count;
@@ -190,7 +190,7 @@ namespace Pdm.UI.Tests
         {
             using (var ui = new UiThread(new ContentForm()))
             {
-                ulong readId = StartRead(1, null, out int[] reads, "PV");
+                ulong readId = StartRead(1, out int[] reads, "PV");
                 Assert.True(TestEnvironment.WaitFor(() => reads[0] == 1));
                 Assert.Equal("1.5", Attribute(1, "PV"));
 
@@ -217,7 +217,7 @@ namespace Pdm.UI.Tests
         [Fact]
         public void AddDoMethod_ChecksIdentWritesTheVariablesAndRunsTheMethod()
         {
-            ulong readId = StartRead(4, null, out int[] reads, "OUT");
+            ulong readId = StartRead(4, out int[] reads, "OUT");
             var method = new TestItem { Method = () => 7 };
             Assert.True(m_Handler.AddDoMethod(1, Vars(1, "SV"), s_Owner, null, method, ChangeLog, Completed));
             Assert.True(TestEnvironment.WaitFor(() => m_Completed.Count == 1));
@@ -263,8 +263,8 @@ namespace Pdm.UI.Tests
         {
             var states = new List<string>();
             DLG_ChangeItemCacheState record = (start, h) => { lock (states) states.Add(start + " " + h); };
-            ulong good = StartRead(1, null, out int[] goodReads, "PV");
-            ulong silent = StartRead(2, null, out int[] silentReads, "PV");
+            ulong good = StartRead(1, out int[] goodReads, "PV");
+            ulong silent = StartRead(2, out int[] silentReads, "PV");
             Assert.True(m_Handler.AddDoDiagnostic(1, s_Owner, null, record));
             Assert.True(m_Handler.AddDoDiagnostic(2, s_Owner, null, record));
             Assert.True(TestEnvironment.WaitFor(() => states.Count == 4));
@@ -280,7 +280,7 @@ namespace Pdm.UI.Tests
         public void AddPostReadActions_RunsEndReadBetweenStoppedAndRestartedReads()
         {
             var states = new List<bool>();
-            ulong readId = StartRead(1, null, out int[] reads, "PV");
+            ulong readId = StartRead(1, out int[] reads, "PV");
             var withActions = new TestMenu();
             var withoutActions = new TestMenu { HasPostReadActions = false };
             Assert.True(m_Handler.AddPostReadActions(1, s_Owner, null, new List<IEddItemMenu> { withActions, withoutActions }, (start, h) => states.Add(start)));
@@ -304,7 +304,7 @@ namespace Pdm.UI.Tests
             var timer = new List<string>();
             var factory = new object();
             Assert.True(m_Handler.AddRefreshActions(1, s_Owner, () => timer.Add("start"), () => timer.Add("stop"), factory, out ulong id));
-            StartRead(1, null, out int[] reads, "PV");
+            StartRead(1, out int[] reads, "PV");
             Assert.True(TestEnvironment.WaitFor(() => timer.Count == 2));
             m_Handler.SuspendAllRefreshActions();
             m_Handler.ResumeAllRefreshActions();
