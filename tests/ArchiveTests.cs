@@ -131,9 +131,13 @@ namespace Pdm.UI.Tests
         public void BrokenCommunication_IsReportedPerVariableAndForTheObject()
         {
             var broken = new List<string>();
+            var silentBroken = new List<string>();
             var factory = new ArchiveDataFactory(false, "broken");
+            var silentFactory = new ArchiveDataFactory(false, "silent");
             factory.Init(1, 600, new List<VariableParams> { new VariableParams("PV", true, null) }, true);
+            silentFactory.Init(2, 600, new List<VariableParams> { new VariableParams("PV", true, null) }, true);
             factory.CommunicationBrokenEvent += (s, e) => { lock (broken) broken.Add("<" + e.VariableName + "> " + e.Status); };
+            silentFactory.CommunicationBrokenEvent += (s, e) => { lock (silentBroken) silentBroken.Add(e.VariableName); };
             string silent = Path.GetTempFileName();
             File.WriteAllText(silent, File.ReadAllText(TestEnvironment.DeviceFile).Replace("name=\"PT1\" catalogPath=\"/DEVICE/HART/Vendor/PT1\" file=\"dd/pt1.ddl\" online=\"true\" answers=\"true\"",
                 "name=\"PT1\" catalogPath=\"/DEVICE/HART/Vendor/PT1\" online=\"true\" answers=\"false\""));
@@ -141,6 +145,9 @@ namespace Pdm.UI.Tests
             {
                 factory.StartCommunication();
                 Assert.True(TestEnvironment.WaitFor(() => Values(factory, "PV").Length > 0));
+                // The other object's device is silent: only its own factory reports its PV.
+                silentFactory.StartCommunication();
+                Assert.True(TestEnvironment.WaitFor(() => silentBroken.Contains("PV")));
                 Assert.Empty(broken);
                 CEddOMApiWrapper.Load(silent);
                 Assert.True(TestEnvironment.WaitFor(() => broken.Count >= 2));
@@ -149,6 +156,8 @@ namespace Pdm.UI.Tests
             {
                 factory.StopCommunication();
                 factory.Dispose();
+                silentFactory.StopCommunication();
+                silentFactory.Dispose();
                 File.Delete(silent);
             }
             Assert.Contains("<PV> EDD_STATUS_COMMUNICATION_BROKEN", broken);
@@ -184,6 +193,8 @@ namespace Pdm.UI.Tests
             Assert.True(ten.GetDataArray(s_Start.AddSeconds(3), s_Start.AddSeconds(5), 100, out long number, out values, out flags));
             Assert.Equal(new[] { 2.0, 3.0, 4.0, 5.0, 6.0 }, values.Select(v => v.ValueMin));
             Assert.Equal(100, number);
+            Assert.True(ten.GetDataArray(s_Start.AddSeconds(6.5), s_Start.AddSeconds(7), 100, out values, out flags));
+            Assert.Equal(new[] { 6.0, 7.0 }, values.Select(v => v.ValueMin));
             Assert.True(ten.GetDataArray(s_Start.AddSeconds(-7), s_Start.AddSeconds(7), 100, out number, out values, out flags));
             Assert.Equal(50, number);
             Assert.False(ten.GetDataArray(s_Start.AddSeconds(5), s_Start.AddSeconds(3), 100, out values, out flags));

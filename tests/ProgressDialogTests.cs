@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Siemens.Automation.Edd.Base.EddOMApiWrapper;
 using Siemens.Automation.Pdm.UI.Factory;
@@ -39,6 +40,25 @@ namespace Pdm.UI.Tests
             TestPackage.ProgressDialogs.Clear();
             CEddOMApiWrapper.EDD_CommSyncWrite(1, new List<string> { "PV", "SV" }, 2);
             Assert.Empty(TestPackage.ProgressDialogs);
+
+            // A read stopped on its way closes its dialog, so another object's transfer shows its progress.
+            string slow = Path.GetTempFileName();
+            File.WriteAllText(slow, File.ReadAllText(TestEnvironment.DeviceFile).Replace("handle=\"1\"", "handle=\"1\" stepTime=\"200\""));
+            try
+            {
+                CEddOMApiWrapper.Load(slow);
+                var four = new List<string>(identifiers) { "TAG" };
+                CEddOMApiWrapper.EDD_StartRead(1, four, four.Count, null, ref orderId);
+                Assert.True(TestEnvironment.WaitFor(() => TestPackage.ProgressDialogs.Any(d => d.Updates.Contains("Loading from the device... 1/4"))));
+                CEddOMApiWrapper.EDD_StopRead(1, orderId);
+                Assert.True(TestEnvironment.WaitFor(() => OnlyDialog().Closed));
+            }
+            finally
+            {
+                File.Delete(slow);
+            }
+            CEddOMApiWrapper.EDD_CommSyncWrite(3, identifiers, 3);
+            Assert.Equal("Writing to the device... 2/3", TestPackage.ProgressDialogs.Last().Updates.Last());
         }
 
         [Fact]

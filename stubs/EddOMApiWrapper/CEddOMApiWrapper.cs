@@ -599,8 +599,14 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
                     ReportProgress(obj.Handle, total, total, state);
                     return c_ErrorAborted;
                 }
-                if (performed == total || (order != null && order.Stop.WaitOne(0)))
+                if (performed == total)
                 {
+                    break;
+                }
+                if (order != null && order.Stop.WaitOne(0))
+                {
+                    // A stopped read reports its last step, as an aborted one does, so its progress ends.
+                    ReportProgress(obj.Handle, total, total, state);
                     break;
                 }
                 string identifier = identifiers[performed];

@@ -1059,7 +1059,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
         {
             // Only variables read cyclically are watched. Offline variables never raise
             // CommunicationBrokenEvent from here.
-            if (m_OnlineList.Contains(identifier))
+            if (m_hEDDObject == hEDDObject && m_OnlineList.Contains(identifier))
             {
                 ushort status = 0;
                 CEddOMApiWrapper.EDD_GetAttributeStatusFlags(hEDDObject, identifier, ref status);

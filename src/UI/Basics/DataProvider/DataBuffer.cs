@@ -355,8 +355,8 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                 }
             }
 
-            // Integer midpoint. Once startIndex and medianIndex meet, the search stops instead of
-            // recursing on the same range forever.
+            // Integer midpoint. Once startIndex and medianIndex meet, only endIndex is left to look
+            // at, instead of recursing on the same range forever.
             long medianIndex = (startIndex + endIndex) / 2;
             foundIndex = medianIndex;
 
@@ -381,7 +381,8 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
 
             if (startIndex == medianIndex)
             {
-                return false;
+                foundIndex = endIndex;
+                return m_AProcessValue[endIndex].TimeStamp >= timeBegin;
             }
 
             return FindFirst(medianIndex, endIndex, minIndex, timeBegin, out foundIndex);
