@@ -53,29 +53,6 @@ namespace Pdm.Example
             }
         }
 
-        public DialogResult ShowFileOpenDialog(IWin32Window owner, string title, string initialPath, string filter, string defaultExtension, out string selectedPath)
-        {
-            using (var dialog = new OpenFileDialog { Title = title, InitialDirectory = initialPath, Filter = filter, DefaultExt = defaultExtension })
-            {
-                DialogResult result = dialog.ShowDialog(owner);
-                selectedPath = dialog.FileName;
-                return result;
-            }
-        }
-
-        public DialogResult ShowSaveDialog(IWin32Window owner, string title, string initialDirectory, string fileName, string filter,
-            string defaultExtension, bool addExtension, bool returnFileStream, out string fullFileName, out Stream fileStream)
-        {
-            using (var dialog = new SaveFileDialog { Title = title, InitialDirectory = initialDirectory, FileName = fileName, Filter = filter,
-                DefaultExt = defaultExtension, AddExtension = addExtension })
-            {
-                DialogResult result = dialog.ShowDialog(owner);
-                fullFileName = dialog.FileName;
-                fileStream = (result == DialogResult.OK && returnFileStream) ? dialog.OpenFile() : null;
-                return result;
-            }
-        }
-
         public IProgressDialog CreateProgressDialog()
         {
             return new ProgressForm();
@@ -86,6 +63,9 @@ namespace Pdm.Example
             return new ApplicationForm();
         }
 
+        public DialogResult ShowFileOpenDialog(IWin32Window owner, string title, string initialPath, string filter, string defaultExtension, out string selectedPath) { throw new NotImplementedException(); }
+        public DialogResult ShowSaveDialog(IWin32Window owner, string title, string initialDirectory, string fileName, string filter,
+            string defaultExtension, bool addExtension, bool returnFileStream, out string fullFileName, out Stream fileStream) { throw new NotImplementedException(); }
         public IControlAdapter CreateControlAdapter(IEddItem eddItem, IViewWorkingContext workingContext) { throw new NotImplementedException(); }
         public IFormAdapter CreateForm(IEddItem eddItem, List<IFormButton> formButtons, bool canCancel, FormType formType, IViewWorkingContext workingContext, Form parentForm) { throw new NotImplementedException(); }
         public IFormAdapter CreateForm(IEddItem eddItem, List<IFormButton> formButtons, bool canCancel, FormType formType, IViewWorkingContext workingContext, IWin32Window hParentWindow) { throw new NotImplementedException(); }

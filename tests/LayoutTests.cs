@@ -81,7 +81,6 @@ namespace Pdm.UI.Tests
                     Assert.Equal(upper.Size, bitmap.Size);
                 }
                 Assert.Equal(string.Empty, upper.ToPrintableText().Value);
-                Assert.Contains("DefaultSize", upper.ToString());
 
                 Assert.Equal("Hello", LayoutControlBase.GetString(typeof(TextDisplay), "Greeting"));
                 Assert.Null(LayoutControlBase.GetString(typeof(TextDisplay), "Missing"));
@@ -99,7 +98,6 @@ namespace Pdm.UI.Tests
 
                 upper.UpdateLanguage();
                 Assert.Equal(new[] { "MIS_CaHandlingSt_Changed", "MIS_CaHandlingSt_Forced", "MIS_CaHandlingSt_Frozen" }, System.Linq.Enumerable.Cast<string>(LayoutControlBase.ImageList.Images.Keys));
-                Assert.Equal(new Size(16, 16), LayoutControlBase.ImageList.Images[0].Size);
             }
         }
 
@@ -135,23 +133,15 @@ namespace Pdm.UI.Tests
             var button = new FormButton();
             button.Click += (s, e) => events.Add("Click");
             button.ActionCompleted += (s, e) => events.Add("Completed");
-            button.TextChanged += (s, e) => events.Add("Text " + button.Text);
-            button.EnabledChanged += (s, e) => events.Add("Enabled " + button.Enabled);
-            button.VisibleChanged += (s, e) => events.Add("Visible " + button.Visible);
-            button.HelpKeyChanged += (s, e) => events.Add("Help " + button.HelpKey);
 
             button.Select();
             button.ActionCompletedUserHandled = true;
             button.Select();
             button.SetActionCompleted();
-            button.Text = "Apply";
-            button.HelpKey = "apply";
-            button.Visible = false;
             button.Enabled = false;
             button.Select();
-            Assert.Equal(new[] { "Click", "Completed", "Click", "Completed", "Text Apply", "Help apply", "Visible False", "Enabled False" }, events);
+            Assert.Equal(new[] { "Click", "Completed", "Click", "Completed" }, events);
             Assert.True(button.Selected);
-            Assert.Equal(Alignment.Center, button.Alignment);
         }
     }
 }

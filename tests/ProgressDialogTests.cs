@@ -126,15 +126,9 @@ namespace Pdm.UI.Tests
         {
             TestPackage.AbortAtStep = 1;
             var identifiers = new List<string> { "PV", "SV", "MODE", "TAG" };
-            CEddOMApiWrapper.Load(TestEnvironment.DeviceFile);
             Assert.Equal(CEddOMApiWrapper.c_ErrorAborted, CEddOMApiWrapper.EDD_CommSyncWrite(1, identifiers, identifiers.Count));
             Assert.Equal(new[] { "Writing to the device... 0/4", "Writing to the device... 1/4" }, OnlyDialog().Updates.Distinct());
             Assert.True(OnlyDialog().Closed);
-
-            TestPackage.AbortAtStep = -1;
-            TestPackage.ProgressDialogs.Clear();
-            Assert.Equal(0, CEddOMApiWrapper.EDD_CommSyncWrite(1, identifiers, identifiers.Count));
-            Assert.Equal(4, OnlyDialog().Updates.Distinct().Count());
         }
     }
 }

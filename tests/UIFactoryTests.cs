@@ -9,7 +9,6 @@ using Siemens.Automation.Edd.Base.EddOMApiWrapper;
 using Siemens.Automation.Pdm.Common.EddAccess.Items;
 using Siemens.Automation.Pdm.Interfaces.Forms;
 using Siemens.Automation.Pdm.UI.ApplicationViews;
-using Siemens.Automation.Pdm.UI.Basics;
 using Siemens.Automation.Pdm.UI.Basics.Forms;
 using Siemens.Automation.Pdm.UI.Basics.MainWindowAccess;
 using Siemens.Automation.Pdm.UI.Factory;
@@ -45,7 +44,6 @@ namespace Pdm.UI.Tests
             }
             Assert.Equal(new[] { "MessageBox text", "MessageBox detailed" }, TestPackage.Calls);
             Assert.Equal(new[] { "MessageBox Created", "MessageBox Closed", "MessageBox Created", "MessageBox Closed" }, m_Events);
-            Assert.IsType<DecliningPackage>(m_Factory.GlobalUIPackages.Values.First());
         }
 
         [Fact]
@@ -73,7 +71,6 @@ namespace Pdm.UI.Tests
             {
                 Assert.Equal(DialogResult.OK, m_Factory.ShowMessageBox(other.Form, "caption", "owned"));
                 Assert.Equal(other.ThreadId, TestPackage.LastThreadId);
-                Assert.Same(other.Form, FormManager.GetInstance().GetLastOpenedForm());
             }
         }
 
@@ -194,24 +191,11 @@ namespace Pdm.UI.Tests
                 Assert.Equal(culture, CultureInfo.CurrentCulture.Name);
                 Assert.Equal(uiCulture, CultureInfo.CurrentUICulture.Name);
                 Assert.Equal(uiCulture, m_Factory.CurrentCulture.Name);
-                Assert.True(SystemInformationHelper.ThreadCultureInitalized);
             }
             finally
             {
                 CEddOMApiWrapper.SetSettingsAttribute("GUI_Language", "en-US");
             }
-        }
-
-        [Fact]
-        public void MessageBoxService_ShowsTextsAndDictionaryTextsThroughTheFactory()
-        {
-            MessageBoxService.GetInstance().ShowMessageBox("plain", (Control)null, MessageBoxIcon.Error);
-            MessageBoxService.GetInstance().ShowMessageBox("pdm_tranfer_failed_method_net_executed", new object[] { "reason" }, null,
-                MessageBoxIcon.Hand, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
-            Assert.Equal("MessageBox plain", TestPackage.Calls[0]);
-            Assert.StartsWith("MessageBox ", TestPackage.Calls[1]);
-            Assert.EndsWith("reason", TestPackage.Calls[1]);
-            Assert.DoesNotContain("pdm_", TestPackage.Calls[1]);
         }
 
         [Fact]

@@ -188,23 +188,50 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
 
         #region Notifications
 
-        public static int EDD_RegisterAttributesChangedNotify(DLG_AttributesChangedNotify dlg) { return Register(s_AttributesChanged, dlg); }
+        public static int EDD_RegisterAttributesChangedNotify(DLG_AttributesChangedNotify dlg)
+        {
+            return Register(s_AttributesChanged, dlg);
+        }
 
-        public static int EDD_RegisterAttributesStatusChangedNotify(DLG_AttributesStatusChangedNotify dlg) { return Register(s_StatusChanged, dlg); }
+        public static int EDD_RegisterAttributesStatusChangedNotify(DLG_AttributesStatusChangedNotify dlg)
+        {
+            return Register(s_StatusChanged, dlg);
+        }
 
-        public static int EDD_UnregisterAttributesStatusChangedNotify(DLG_AttributesStatusChangedNotify dlg) { return Unregister(s_StatusChanged, dlg); }
+        public static int EDD_UnregisterAttributesStatusChangedNotify(DLG_AttributesStatusChangedNotify dlg)
+        {
+            return Unregister(s_StatusChanged, dlg);
+        }
 
-        public static int EDD_RegisterCommunicationStatusNotify(DLG_CommunicationStatusNotify dlg) { return Register(s_CommunicationStatus, dlg); }
+        public static int EDD_RegisterCommunicationStatusNotify(DLG_CommunicationStatusNotify dlg)
+        {
+            return Register(s_CommunicationStatus, dlg);
+        }
 
-        public static int EDD_UnregisterCommunicationStatusNotify(DLG_CommunicationStatusNotify dlg) { return Unregister(s_CommunicationStatus, dlg); }
+        public static int EDD_UnregisterCommunicationStatusNotify(DLG_CommunicationStatusNotify dlg)
+        {
+            return Unregister(s_CommunicationStatus, dlg);
+        }
 
-        public static int EDD_RegisterProgressNotify(DLG_ProgressNotify dlg) { return Register(s_Progress, dlg); }
+        public static int EDD_RegisterProgressNotify(DLG_ProgressNotify dlg)
+        {
+            return Register(s_Progress, dlg);
+        }
 
-        public static int EDD_UnregisterProgressNotify(DLG_ProgressNotify dlg) { return Unregister(s_Progress, dlg); }
+        public static int EDD_UnregisterProgressNotify(DLG_ProgressNotify dlg)
+        {
+            return Unregister(s_Progress, dlg);
+        }
 
-        public static int EDD_RegisterCommunicationProgressNotify(DLG_CommunicationProgressNotify dlg) { return Register(s_CommunicationProgress, dlg); }
+        public static int EDD_RegisterCommunicationProgressNotify(DLG_CommunicationProgressNotify dlg)
+        {
+            return Register(s_CommunicationProgress, dlg);
+        }
 
-        public static int EDD_UnregisterCommunicationProgressNotify(DLG_CommunicationProgressNotify dlg) { return Unregister(s_CommunicationProgress, dlg); }
+        public static int EDD_UnregisterCommunicationProgressNotify(DLG_CommunicationProgressNotify dlg)
+        {
+            return Unregister(s_CommunicationProgress, dlg);
+        }
 
         /// <summary>Adds a handler once; registering it again changes nothing.</summary>
         private static int Register<T>(List<T> list, T dlg)

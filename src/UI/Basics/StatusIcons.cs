@@ -16,14 +16,10 @@ namespace Siemens.Automation.Pdm.UI.Basics
         private const string c_IconResourcePrefix = "Siemens.Automation.Pdm.UI.Basics.Icons.";
 
         /// <summary>
-        /// Fills the image list with the status icons, each keyed by its name; a null list is created.
+        /// Fills the image list with the status icons, each keyed by its name.
         /// </summary>
         public static void UpdateImageList(ref ImageList imageList)
         {
-            if (imageList == null)
-            {
-                imageList = new ImageList { ImageSize = new Size(16, 16) };
-            }
             imageList.Images.Clear();
             foreach (string iconName in new[] { Resources.ICON_STATE_CHANGED, Resources.ICON_STATE_FORCE, Resources.ICON_STATE_FROZEN })
             {
