@@ -49,7 +49,7 @@ namespace Pdm.UI.Tests
                 CEddOMApiWrapper.Load(slow);
                 var four = new List<string>(identifiers) { "TAG" };
                 CEddOMApiWrapper.EDD_StartRead(1, four, four.Count, null, ref orderId);
-                Assert.True(TestEnvironment.WaitFor(() => TestPackage.ProgressDialogs.Any(d => d.Updates.Contains("Loading from the device... 1/4"))));
+                Assert.True(TestEnvironment.WaitFor(() => TestPackage.ProgressDialogs.Count == 1 && TestPackage.ProgressDialogs[0].Updates.Contains("Loading from the device... 1/4")));
                 CEddOMApiWrapper.EDD_StopRead(1, orderId);
                 Assert.True(TestEnvironment.WaitFor(() => OnlyDialog().Closed));
             }

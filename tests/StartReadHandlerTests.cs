@@ -281,6 +281,7 @@ namespace Pdm.UI.Tests
         {
             var states = new List<bool>();
             ulong readId = StartRead(1, out int[] reads, "PV");
+            Assert.True(TestEnvironment.WaitFor(() => reads[0] == 1));
             var withActions = new TestMenu();
             var withoutActions = new TestMenu { HasPostReadActions = false };
             Assert.True(m_Handler.AddPostReadActions(1, s_Owner, null, new List<IEddItemMenu> { withActions, withoutActions }, (start, h) => states.Add(start)));
