@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Siemens.Automation.Edd.Base.EddOMApiWrapper;
@@ -166,6 +167,8 @@ namespace Pdm.UI.Tests
         [Fact]
         public void AddStartCyclicRead_RunsTheDelegateOneAtATimeOnChanges()
         {
+            var handlers = (System.Collections.IList)typeof(CEddOMApiWrapper).GetField("s_AttributesChanged", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            int registered = handlers.Count;
             int running = 0, most = 0, calls = 0;
             ulong seenJob = 0;
             Assert.True(m_Handler.AddStartCyclicRead(1, Vars(1, "PV", "SV"), s_Owner, (h, job) =>
@@ -183,6 +186,8 @@ namespace Pdm.UI.Tests
             Assert.Equal(1, most);
             Assert.Equal(id, seenJob);
             Assert.True(HasEvent("Executing StartCyclicRead " + id));
+            // The stopped job no longer listens to the engine.
+            Assert.True(TestEnvironment.WaitFor(() => handlers.Count == registered));
         }
 
         [Fact]
@@ -243,6 +248,11 @@ namespace Pdm.UI.Tests
             Assert.Contains(TestPackage.Calls, c => c.StartsWith("MessageBox ") && c.EndsWith("The device does not answer.") && c.Length > 40);
             Assert.Equal(0, method.Calls);
             Assert.Equal(new[] { 0, 0 }, m_Completed);
+
+            // A method that throws ends with an error status instead of ending the program.
+            Assert.True(m_Handler.AddDoMethod(1, Vars(1, "SV"), s_Owner, null, new TestItem { Method = () => throw new InvalidOperationException() }, ChangeLog, Completed));
+            Assert.True(TestEnvironment.WaitFor(() => m_Completed.Count == 3));
+            Assert.Equal(-1876951039, m_Completed[2]);
         }
 
         [Fact]
@@ -256,6 +266,9 @@ namespace Pdm.UI.Tests
             Assert.Contains("ChangeLog Call_Template", TestPackage.Calls);
             Assert.False(m_Handler.PrepareDeleteObject(4));
             Assert.Throws<InvalidOperationException>(() => m_Handler.AddDoTemplate(4, s_Owner, null, new TestItem(), ChangeLog, Completed));
+            Assert.True(m_Handler.AddDoTemplate(4, s_Owner, null, new TestTemplate { Method = () => throw new InvalidOperationException() }, ChangeLog, Completed));
+            Assert.True(TestEnvironment.WaitFor(() => m_Completed.Count == 2));
+            Assert.Equal(-1876951039, m_Completed[1]);
         }
 
         [Fact]
@@ -340,7 +353,11 @@ namespace Pdm.UI.Tests
             Assert.True(m_Handler.AddStartRead(1, Vars(1, "PV"), new List<IEddItemMenu> { recursive }, s_Owner, (h, o) => 0, out id));
             Assert.True(TestEnvironment.WaitFor(() => recursive.Done));
             Assert.True(recursive.Result);
+            // A read added during the recursion runs once, directly, and the queue goes on.
+            Assert.True(TestEnvironment.WaitFor(() => HasEvent("Executed StartRead " + recursive.InnerRead)));
             m_Handler.AddStopRead(1, s_Owner, id);
+            Assert.True(TestEnvironment.WaitFor(() => HasEvent("Executed StopRead " + id)));
+            Assert.Equal(1, CountEvents("Executing StartRead " + recursive.InnerRead));
         }
 
         /// <summary>A menu whose post-read action blocks the queue's worker until released.</summary>
@@ -361,6 +378,7 @@ namespace Pdm.UI.Tests
             public ManualResetEvent RanAtOnce;
             public bool Done;
             public bool Result;
+            public ulong InnerRead;
             public bool HasPreReadActions => true;
             public bool HasPostReadActions => false;
 
@@ -368,6 +386,7 @@ namespace Pdm.UI.Tests
             {
                 Handler.SetRecursionCount();
                 Handler.AddDoDiagnostic(4, s_Owner, null, (start, h) => RanAtOnce.Set());
+                Handler.AddStartRead(4, Vars(4, "OUT"), s_Owner, (h, o) => 0, out InnerRead);
                 Result = RanAtOnce.WaitOne(5000);
                 Handler.ReleaseRecursionCount();
                 Done = true;

@@ -193,6 +193,11 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
             return Register(s_AttributesChanged, dlg);
         }
 
+        public static int EDD_UnregisterAttributesChangedNotify(DLG_AttributesChangedNotify dlg)
+        {
+            return Unregister(s_AttributesChanged, dlg);
+        }
+
         public static int EDD_RegisterAttributesStatusChangedNotify(DLG_AttributesStatusChangedNotify dlg)
         {
             return Register(s_StatusChanged, dlg);

@@ -111,7 +111,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     }
                     else if (!m_CallBackWorker.IsBusy)
                     {
-                        CEddOMApiWrapper.EDD_RegisterAttributesChangedNotify(OnAttributeChangedNotify);
+                        CEddOMApiWrapper.EDD_UnregisterAttributesChangedNotify(OnAttributeChangedNotify);
                         m_CallBackWorker.DoWork -= EventHandler_BackWorker_DoWork;
                         m_CallBackWorker.RunWorkerCompleted -= EventHandler_BackWorker_RunWorkerCompleted;
                         m_CallBackWorker.Dispose();
@@ -174,6 +174,12 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     {
                         lock (m_CallBackWorkerLock)
                         {
+                            // A dispose on another thread may have ended the worker since the check
+                            // above; then there is nothing to start.
+                            if (m_Disposed)
+                            {
+                                return;
+                            }
                             // Only one callback runs at a time. A notification that arrives while
                             // the worker is busy is not queued; it only sets a flag.
                             if (!m_CallBackWorker.IsBusy)

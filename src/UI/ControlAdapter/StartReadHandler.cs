@@ -1234,9 +1234,8 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 	                CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
 	                                c_StrModuleName, "StartReadHandler.ExecuteTransferJob()",
 	                                "PRE Executing Method", domJob.MethodItem);
-	                // A null reference inside the method becomes an error status and does not end
-	                // the job. Any other exception is traced and rethrown, which skips the restart
-	                // and unlock below.
+	                // An exception inside the method, a null reference or any other, is traced and
+	                // becomes an error status, so the restart and unlock below still run.
 	                try
 	                {
 	                    result = domJob.MethodItem.DoMethod();
@@ -1253,7 +1252,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 	                    CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_ERROR, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
 	                                        c_StrModuleName, "StartReadHandler.ExecuteTransferJob()",
 	                                        "Exception occured during MethodExecution - {0}: {1}", domJob.MethodItem, exc.Message);
-	                    throw;
+	                    result = -1876951039; // error 89300;
 	                }
 	                CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
 	                                        c_StrModuleName, "StartReadHandler.ExecuteTransferJob()",
@@ -1395,12 +1394,16 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     {
                         if (variableInfo.Identifiers.Count > 0)
                         {
-                            // Result is overwritten for each variable, so only the last write's
-                            // status survives. Example: statuses 0, -5, 0 leave Result at 0.
-                            transferJob.Result = (mEDD_STATUS)CEddOMApiWrapper.EDD_CommSyncWrite(variableInfo.EddObject, variableInfo.Identifiers, variableInfo.Identifiers.Count);
+                            // A failed write stays in Result, so a later successful one does not
+                            // hide it. Example: statuses 0, -5, 0 leave Result at -5.
+                            mEDD_STATUS writeResult = (mEDD_STATUS)CEddOMApiWrapper.EDD_CommSyncWrite(variableInfo.EddObject, variableInfo.Identifiers, variableInfo.Identifiers.Count);
+                            if ((int)transferJob.Result >= 0)
+                            {
+                                transferJob.Result = writeResult;
+                            }
                             if (null != transferJob.CallBackMakeChangeLogEntry)
                             {
-                                object[] objResults = { transferJob.Result };
+                                object[] objResults = { writeResult };
                                 transferJob.CallBackMakeChangeLogEntry(ChangeLogActions.Send_to_Device, variableInfo.EddObject, objResults, null, inputStr, transferJob.MainForm);
                             }
                             // Transfer locks are reset after each write, whatever its result.
@@ -1530,7 +1533,8 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_ERROR, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
                                         c_StrModuleName, "StartReadHandler.ExecuteDoTempateJob()",
                                         "NullreferenceException occured during TemplateExecution - {0}: {1}", templateJob.TemplateEddItem, exc.Message);
-                    throw;
+                    // As for a null reference, so the refresh actions resume and the job ends.
+                    templateResult = -1876951039; // error 89300;
                 }
                 CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
                                     c_StrModuleName, "StartReadHandler.ExecuteDoTempateJob()",
@@ -2557,9 +2561,8 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                        c_StrModuleName, "StartReadHandler.AddJobForExecution",
                                        "Executing Job directly for EddObject {0}, JobID {1} and JobType {2}", job.EddOmObject, job.JobId, job.JobType);
                 //in contrast to the normal execution - interlocked direct execution of job
-                m_JobQueue.Enqueue(job);
-                // Only the listed types run directly. StartReadWithCyle and any other type stay in
-                // the queue only.
+                // Only the listed types run directly, and only there: a job run here and also queued
+                // would run twice. StartReadWithCyle and any other type go to the queue only.
                 switch (job.JobType)
 				{
                     case JobType.DoDiagnosis:
@@ -2609,7 +2612,12 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                         }, null);
                             break;
                     }
-
+                    default:
+                        lock (m_QueueLocker)
+                        {
+                            m_JobQueue.Enqueue(job);
+                        }
+                        break;
 				}
 			}
 			
