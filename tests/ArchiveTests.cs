@@ -77,6 +77,10 @@ namespace Pdm.UI.Tests
                 Assert.True(TestEnvironment.WaitFor(() => Values(factory, "PV").Contains(7.0)));
                 item.ChangeValue("8.5");
                 Assert.Contains(8.5, Values(factory, "PV"));
+                // An item without a value archives nothing; a duration archives its own ticks.
+                item.ChangeValue(null);
+                item.ChangeValue("01:30:00");
+                Assert.Contains(TimeSpan.FromMinutes(90).Ticks, Values(factory, "PV"));
                 factory.StopCommunication();
                 item.ChangeUnit("mbar");
                 Assert.Empty(Values(factory, "PV"));
@@ -172,10 +176,14 @@ namespace Pdm.UI.Tests
             Assert.True(double.IsNaN(value));
             Assert.False(buffer.GetDataArray(s_Start, s_Start.AddSeconds(1), 10, out ProcessValueOut[] values, out int flags));
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < 4; i++)
             {
                 buffer.SetData(s_Start.AddSeconds(i), i, 0);
             }
+            Assert.True(buffer.GetDataArray(s_Start, s_Start.AddSeconds(10), 10, out values, out flags));
+            Assert.Equal(new[] { 0.0, 1.0, 2.0, 3.0 }, values.Select(v => v.ValueMax));
+            buffer.SetData(s_Start.AddSeconds(4), 4, 0);
+            buffer.SetData(s_Start.AddSeconds(5), 5, 0);
             Assert.Equal(4, buffer.Count);
             Assert.Equal(s_Start.AddSeconds(2), buffer.BeginTime);
             Assert.Equal(s_Start.AddSeconds(5), buffer.EndTime);
@@ -183,6 +191,9 @@ namespace Pdm.UI.Tests
             Assert.Equal(5.0, value);
             Assert.True(buffer.GetDataArray(s_Start, s_Start.AddSeconds(10), 10, out values, out flags));
             Assert.Equal(new[] { 2.0, 3.0, 4.0, 5.0 }, values.Select(v => v.ValueMax));
+            // A range that ends before the newer values, which now fill the first slots.
+            Assert.True(buffer.GetDataArray(s_Start.AddSeconds(2), s_Start.AddSeconds(3.5), 10, out values, out flags));
+            Assert.Equal(new[] { 2.0, 3.0 }, values.Select(v => v.ValueMax));
 
             var ten = new DataBuffer(10);
             for (int i = 0; i < 8; i++)

@@ -891,6 +891,12 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
         private static bool ConvertValue(string stringValue, out double dValue)
         {
             bool success = true;
+            // An item without a value gives nothing to archive.
+            if (null == stringValue)
+            {
+                dValue = 0.0;
+                return false;
+            }
             switch (stringValue.GetType().Name)
             {
                 case "DateTime":
@@ -903,12 +909,14 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                 {
                     // Tries the parse formats in order: number in the UI culture (for example
                     // "12,5" in a German culture gives 12.5), then date/time as ticks, then
-                    // TimeSpan as ticks. A comma is replaced by a dot before the TimeSpan parse,
-                    // so "00:00:01,5" parses as 1.5 s, which is 15,000,000 ticks.
+                    // TimeSpan as ticks. A time without a date counts from day zero, so a duration
+                    // such as "01:30:00" gives its own ticks and not those of today's date. A comma
+                    // is replaced by a dot before the TimeSpan parse, so "00:00:01,5" parses as
+                    // 1.5 s, which is 15,000,000 ticks.
                     if (double.TryParse(stringValue, NumberStyles.Any, UIFactory.GetInstance().CurrentCulture, out dValue))
                         break;
 
-                    if (DateTime.TryParse(stringValue, out DateTime dateTimeValue))
+                    if (DateTime.TryParse(stringValue, null, DateTimeStyles.NoCurrentDateDefault, out DateTime dateTimeValue))
                     {
                         dValue = dateTimeValue.Ticks;
                         break;

@@ -74,9 +74,10 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
             m_AProcessValue[i].Value = value;
             m_AProcessValue[i].Status = status;
             Count++;
-            // Once the buffer has wrapped, Count stays at Capacity and m_BufferOverflow stays set
-            // until Clear. FirstIndex and LastIndex depend on that flag.
-            if (Count > Capacity)
+            // Once the last slot is written and the write position wraps, Count stays at
+            // Capacity and m_BufferOverflow stays set until Clear. FirstIndex and LastIndex
+            // depend on that flag.
+            if (Count >= Capacity)
             {
                 //Buffer overflow
                 Count = Capacity;
@@ -454,7 +455,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                 // interval is after the buffer end
                 return false;
             }
-            if (m_AProcessValue[0].TimeStamp > timeEnd)
+            if (m_AProcessValue[FirstIndex].TimeStamp > timeEnd)
             {
                 // interval is before the buffer begin
                 return false;
