@@ -66,6 +66,7 @@ namespace Pdm.UI.Tests
             Assert.Empty(TestPackage.Calls);
             string notFound = m_Help.GetDeviceHelpUrl(1, "dialog");
             Assert.Equal(m_Folder + "\\pt1_pdm_de-DE.chm", notFound);
+            m_Help.ShowDeviceHelp(null, 1, "dialog");
             Assert.Equal("MessageBox The help file of the device was not found.", TestPackage.Calls[0]);
 
             string letterEnglish = Help("pt1B.chm");

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Siemens.Automation.Edd.Base.EddOMApiWrapper;
 using Siemens.Automation.Pdm.UI.Factory;
 using Siemens.Automation.Pdm.UI.ProgressDialog;
@@ -104,6 +105,22 @@ namespace Pdm.UI.Tests
                 m_Handler.SetFormOwner(null);
             }
             Assert.Equal(TestEnvironment.MainWindow.ThreadId, OnlyDialog().ThreadId);
+
+            // Without an owner a modal dialog runs on a thread of its own, and the reporting thread goes on.
+            TestPackage.ProgressDialogs.Clear();
+            TestPackage.ModalDialogs = true;
+            var write = new Thread(() => CEddOMApiWrapper.EDD_CommSyncWrite(1, new List<string> { "PV", "SV", "MODE" }, 3));
+            write.Start();
+            try
+            {
+                Assert.True(write.Join(5000));
+                Assert.True(OnlyDialog().Closed);
+                Assert.NotEqual(write.ManagedThreadId, OnlyDialog().ThreadId);
+            }
+            finally
+            {
+                TestPackage.ProgressDialogs.ForEach(d => d.Dispose());
+            }
         }
 
         [Fact]

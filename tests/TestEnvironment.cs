@@ -41,6 +41,7 @@ namespace Pdm.UI.Tests
             TestPackage.Calls.Clear();
             TestPackage.ProgressDialogs.Clear();
             TestPackage.AbortAtStep = -1;
+            TestPackage.ModalDialogs = false;
             return (UIFactory)UIFactory.GetInstance();
         }
 

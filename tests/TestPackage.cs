@@ -55,10 +55,11 @@ namespace Pdm.UI.Tests
         public IMessageLogManager CreateMessageLogManager(uint hEddObject) { return new TestAdapter(); }
 
         public static int AbortAtStep = -1;
+        public static bool ModalDialogs;
 
         public IProgressDialog CreateProgressDialog()
         {
-            var dialog = new TestProgressDialog { AbortAtStep = AbortAtStep };
+            var dialog = new TestProgressDialog { AbortAtStep = AbortAtStep, Modal = ModalDialogs };
             lock (ProgressDialogs)
             {
                 ProgressDialogs.Add(dialog);
@@ -157,6 +158,7 @@ namespace Pdm.UI.Tests
         public event EventHandler AbortClicked;
         public readonly List<string> Updates = new List<string>();
         public int AbortAtStep = -1;
+        public bool Modal;
         public int ThreadId;
         public bool IsShown { get; private set; }
         public bool Closed { get; private set; }
@@ -184,12 +186,24 @@ namespace Pdm.UI.Tests
         }
 
         private int m_Step;
+        private readonly System.Threading.ManualResetEvent m_Disposed = new System.Threading.ManualResetEvent(false);
 
         public IAsyncResult BeginInvoke(Delegate method) { method.DynamicInvoke(); return null; }
         public IAsyncResult BeginInvoke(Delegate method, params object[] args) { method.DynamicInvoke(args); return null; }
         public DialogResult ShowDialog() { return ShowDialog(null); }
-        public DialogResult ShowDialog(IWin32Window owner) { IsShown = true; ThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId; return DialogResult.None; }
+        public DialogResult ShowDialog(IWin32Window owner)
+        {
+            IsShown = true;
+            ThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            // A modal dialog, as a package's real one, blocks until it is closed.
+            if (Modal)
+            {
+                m_Disposed.WaitOne();
+            }
+            return DialogResult.None;
+        }
+
         public void Abort() { AbortClicked?.Invoke(this, EventArgs.Empty); }
-        public void Dispose() { IsShown = false; Closed = true; }
+        public void Dispose() { IsShown = false; Closed = true; m_Disposed.Set(); }
     }
 }

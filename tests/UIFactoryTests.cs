@@ -183,10 +183,12 @@ namespace Pdm.UI.Tests
         [InlineData("de-DE", "de-DE", "de-DE")]
         [InlineData("en", "en-US", "en-US")]
         [InlineData("zh-TW", "zh-CN", "zh-CHS")]
+        [InlineData("xx-YY", "en-US", "en-US")]
         public void ChangedLanguageSetting_AppliesTheInterfaceCulture(string setting, string culture, string uiCulture)
         {
             try
             {
+                CEddOMApiWrapper.SetSettingsAttribute("GUI_Language", "fr-FR");
                 CEddOMApiWrapper.SetSettingsAttribute("GUI_Language", setting);
                 Assert.Equal(culture, CultureInfo.CurrentCulture.Name);
                 Assert.Equal(uiCulture, CultureInfo.CurrentUICulture.Name);

@@ -254,8 +254,8 @@ namespace Siemens.Automation.Pdm.UI.Basics
         {
             string resolvedUrl;
 
-            // This call only resolves a URL, with no parent and show off. If no file is found, the
-            // not-found message box is still shown.
+            // This call only resolves a URL, with no parent and show off, so no message box is
+            // shown when no file is found.
             HandleDeviceHelp(null, hEDDObject, dialogName, false, out resolvedUrl);
 
             return resolvedUrl;
@@ -384,14 +384,17 @@ namespace Siemens.Automation.Pdm.UI.Basics
             {
                 // If nothing is found, resolvedUrl is set to the primary block-scheme name in the
                 // UI language rather than left empty, so GetDeviceHelpUrl still returns a path
-                // even though that file does not exist. The message box below is shown whatever
-                // the value of show, and with parent null when called from GetDeviceHelpUrl.
+                // even though that file does not exist. The message box below is shown only when
+                // the help was to be shown.
                 resolvedUrl = GetDeviceHelpURL_PDM(ddlPath, hEDDObject, false);
 
                 CTraceWrapper.TraceMessage(mEDD_Trace_Level.ERROR, mEDD_Trace_FunctionType.Basics, c_StrModuleName, "HelpService.ShowDeviceHelp", "Help url not found. url:<{0}> keyword:<{1}>", resolvedUrl, keyword);
                 
-                string messageToDisplay = ResourceService.GetInstance().GetSystemDictionaryString("pdm_help_file_of_device_not_found");
-                MessageBoxService.GetInstance().ShowMessageBox(messageToDisplay, parent,MessageBoxIcon.Asterisk);
+                if (show)
+                {
+                    string messageToDisplay = ResourceService.GetInstance().GetSystemDictionaryString("pdm_help_file_of_device_not_found");
+                    MessageBoxService.GetInstance().ShowMessageBox(messageToDisplay, parent,MessageBoxIcon.Asterisk);
+                }
             }
         }
 

@@ -362,12 +362,12 @@ namespace Siemens.Automation.Pdm.UI.Factory
                         this.CurrentCulture = Thread.CurrentThread.CurrentUICulture;
                     }
                 }
-                catch (InvalidOperationException)
+                catch (Exception exc) when (exc is InvalidOperationException || exc is ArgumentException)
                 {
-                    // Only InvalidOperationException leads to the en-us fallback. Any other
-                    // exception thrown while building or applying the culture propagates out of
-                    // SetThreadCulture, and from there to the constructor or the platform
-                    // notification.
+                    // A culture that cannot be applied, or a name the system does not know
+                    // (CultureNotFoundException is an ArgumentException), leads to the en-us
+                    // fallback. Any other exception propagates out of SetThreadCulture, and from
+                    // there to the constructor or the platform notification.
                     CTraceWrapper.TraceMessage(
                         mEDD_Trace_Level.EDD_TRACE_WARNING,
                         mEDD_Trace_FunctionType.EDD_TRACE_FUNCTIONTYPE_INTERNAL,

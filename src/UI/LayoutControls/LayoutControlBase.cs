@@ -832,6 +832,7 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
                             Pen grayPen = new Pen(Color.FromArgb(236, 236, 236));
                             myCanvas.DrawRectangle(grayPen, new Rectangle(0, 0, bmp.Width - 1, bmp.Height - 1));
                             grayPen.Dispose();
+                            myCanvas.Dispose();
                             break;
                         }
                     // Sets the panel back color to white only while the combo box is drawn and
@@ -860,7 +861,9 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
                 {
                     Graphics myCanvas = Graphics.FromImage(myBitmap);
                     myCanvas.DrawImage(bmp, new Rectangle(this.InputControl.Location, new Size(bmp.Width, bmp.Height)));
+                    myCanvas.Dispose();
                 }
+                bmp.Dispose();
             }
             return myBitmap;
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 using Siemens.Automation.Pdm.Common.UiCore.Utilities.Trace;
 using Siemens.Automation.Pdm.UI.Factory;
@@ -340,8 +341,9 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 		}
 
 		/// <summary>
-		/// ShowDialog is modal and blocks this thread until the dialog closes, while m_DialogLock
-		/// is still held.
+		/// ShowDialog is modal and blocks its thread until the dialog closes. With an owner that is
+		/// the owner's thread; without one the dialog gets a thread of its own, so the thread that
+		/// reports the progress goes on and can finish it.
 		/// </summary>
 		private void CreateProgressDialogInternal(bool withOwner)
 		{
@@ -357,7 +359,18 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 					if (withOwner == true)
 						m_FormProgress.ShowDialog(m_FormOwner);
 					else
-						m_FormProgress.ShowDialog();
+					{
+						IProgressDialog formProgress = m_FormProgress;
+						var dialogThread = new Thread(() => formProgress.ShowDialog());
+						dialogThread.SetApartmentState(ApartmentState.STA);
+						dialogThread.IsBackground = true;
+						dialogThread.Start();
+						// Later updates and the hiding go to the dialog's thread once it is shown.
+						while (!formProgress.IsShown && dialogThread.IsAlive)
+						{
+							Thread.Sleep(10);
+						}
+					}
 				}
             }
 		}
@@ -368,6 +381,11 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 			{
 				var hideProgressDialogCallback = new HideControlProgressDialogCallback(this.HideConrolProgressDialog_Internal);
 				m_FormOwner.BeginInvoke(hideProgressDialogCallback);
+			}
+			else if (m_FormProgress != null && m_FormProgress.InvokeRequired == true)
+			{
+				// A dialog shown on its own thread is closed there.
+				m_FormProgress.BeginInvoke(new HideControlProgressDialogCallback(this.HideConrolProgressDialog_Internal));
 			}
 			else
 			{

@@ -28,7 +28,10 @@ namespace Siemens.Automation.Pdm.UI.Basics.MainWindowAccess
                 {
                     // This can be zero even for a UI process when no top-level window was created,
                     // hence the fallbacks below.
-                    hMainWindow = Process.GetCurrentProcess().MainWindowHandle;
+                    using ( Process currentProcess = Process.GetCurrentProcess() )
+                    {
+                        hMainWindow = currentProcess.MainWindowHandle;
+                    }
 
                     if ( hMainWindow == IntPtr.Zero )
                     {
@@ -129,8 +132,8 @@ namespace Siemens.Automation.Pdm.UI.Basics.MainWindowAccess
                                                     "No Mainwindow found, the new Form will be opened elsewere!" );
                     }
                 }
-                // DefaultControl is the final fallback and may itself be null.
-                return mainWindow ?? DefaultControl;
+                // DefaultControl is the final fallback of a form application and may itself be null.
+                return mainWindow ?? ( IsFormApplication ? DefaultControl : null );
             }
         }
 
