@@ -465,7 +465,15 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
             CEddOMApiWrapper.EDD_RegisterCommunicationStatusNotify(m_DelegateCommStatusNotify);
             CEddOMApiWrapper.EDD_RegisterAttributesStatusChangedNotify(m_DelegateAttributeStatusNotify);
 
-            return StartCyclicRead();
+            // A failed start leaves the factory stopped, so StopOnlineCommunication would not
+            // unregister the notifications; they are unregistered here.
+            if (StartCyclicRead())
+            {
+                return true;
+            }
+            CEddOMApiWrapper.EDD_UnregisterCommunicationStatusNotify(m_DelegateCommStatusNotify);
+            CEddOMApiWrapper.EDD_UnregisterAttributesStatusChangedNotify(m_DelegateAttributeStatusNotify);
+            return false;
         }
 
         /// <summary>
@@ -719,88 +727,91 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
             int result = 0;
             try
             {
-                // m_DataInfoArgsList is shared with AddDataToArchive without a lock. It is cleared
-                // here and again after the event, so one batch holds exactly the values written
-                // during this call.
-                m_DataInfoArgsList.Clear();
-                List<string> varList;
-                lock (m_ListLock)
+                lock (m_DataInfoArgsList)
                 {
-                    //Copy to prevent collection was modified exception
-                    varList = new List<string>(m_ArchiveList.Keys);
-                }
-
-                foreach (var varName in varList)
-                {
-                    string stringValue = null;
-                    IntPtr hEDDRoot = IntPtr.Zero;
-                    if (hEDDObject != 0)
+                    // m_DataInfoArgsList is shared with AddDataToArchive under this lock. It is cleared
+                    // here and again after the event, so one batch holds exactly the values written
+                    // during this call.
+                    m_DataInfoArgsList.Clear();
+                    List<string> varList;
+                    lock (m_ListLock)
                     {
-                        CEddOMApiWrapper.EDD_GetEDDRoot(hEDDObject, ref hEDDRoot);
-                        var hAttr = CEddlApiWrapper.EDDL_GetObject(hEDDRoot, varName, hEDDObject);
-                        if (hEDDRoot != IntPtr.Zero)
+                        //Copy to prevent collection was modified exception
+                        varList = new List<string>(m_ArchiveList.Keys);
+                    }
+
+                    foreach (var varName in varList)
+                    {
+                        string stringValue = null;
+                        IntPtr hEDDRoot = IntPtr.Zero;
+                        if (hEDDObject != 0)
                         {
-                            var obty = CEddlApiWrapper.EDDL_GetAttrValue(hAttr,
-                                EDDL_ATTRID.OBJECT_ATTR_TYPE, hEDDObject);
-                            if (obty != null)
+                            CEddOMApiWrapper.EDD_GetEDDRoot(hEDDObject, ref hEDDRoot);
+                            var hAttr = CEddlApiWrapper.EDDL_GetObject(hEDDRoot, varName, hEDDObject);
+                            if (hEDDRoot != IntPtr.Zero)
                             {
-                                EDDL_TYPE ty = (EDDL_TYPE) Convert.ToInt16(obty);
-                                // Only Enum and MenuEnum variables are read as raw values here, so
-                                // ConvertValue gets their number instead of the display text. All
-                                // other types, and failed raw reads, fall back to
-                                // EDD_GetAttributeAsString below.
-                                if (ty == EDDL_TYPE.Enum || ty == EDDL_TYPE.MenuEnum)
+                                var obty = CEddlApiWrapper.EDDL_GetAttrValue(hAttr,
+                                    EDDL_ATTRID.OBJECT_ATTR_TYPE, hEDDObject);
+                                if (obty != null)
                                 {
-                                    object value = null;
-                                    result =
-                                        CEddOMApiWrapper.EDD_GetAttribute(hEDDObject, varName,
-                                            ref value);
-                                    if (result >= 0 && value != null)
+                                    EDDL_TYPE ty = (EDDL_TYPE) Convert.ToInt16(obty);
+                                    // Only Enum and MenuEnum variables are read as raw values here, so
+                                    // ConvertValue gets their number instead of the display text. All
+                                    // other types, and failed raw reads, fall back to
+                                    // EDD_GetAttributeAsString below.
+                                    if (ty == EDDL_TYPE.Enum || ty == EDDL_TYPE.MenuEnum)
                                     {
-                                        stringValue = value.ToString();
+                                        object value = null;
+                                        result =
+                                            CEddOMApiWrapper.EDD_GetAttribute(hEDDObject, varName,
+                                                ref value);
+                                        if (result >= 0 && value != null)
+                                        {
+                                            stringValue = value.ToString();
+                                        }
                                     }
                                 }
                             }
                         }
-                    }
 
-                    if (stringValue == null)
-                    {
-                        result = CEddOMApiWrapper.EDD_GetAttributeAsString(hEDDObject, varName,
-                            ref stringValue);
-                    }
-
-                    // result can come from the raw read or from the string read. A negative value
-                    // skips only this variable. The loop goes on with the remaining names.
-                    if (result < 0)
-                    {
-                        CTraceWrapper.TraceMessage(mEDD_Trace_Level.LEVEL_WARNING, mEDD_Trace_FunctionType.pdmUI,
-                            c_StrModuleName,
-                            "ArchiveDataFactory.AquireData",
-                            "EDD_GetAttribute(..) returned error! RetVal={0} Handle={1} Variable={2}",
-                            result, hEDDObject, varName);
-                    }
-                    else
-                    {
-                        double dValue;
-
-                        if (ConvertValue(stringValue, out dValue))
+                        if (stringValue == null)
                         {
-                            ushort status = 0;
-                            // The status read result is assigned but not checked. The value is
-                            // archived even if reading the status fails.
-                            result = CEddOMApiWrapper.EDD_GetAttributeStatusFlags(hEDDObject, varName, ref status);
-                            EDD_ATTRIBUTESTATUS varStatus = (EDD_ATTRIBUTESTATUS) status;
-                            DateTime dtCurrentTimeStamp = DateTime.Now;
-                            WriteToArchive(varName, dtCurrentTimeStamp, dValue, varStatus);
+                            result = CEddOMApiWrapper.EDD_GetAttributeAsString(hEDDObject, varName,
+                                ref stringValue);
+                        }
+
+                        // result can come from the raw read or from the string read. A negative value
+                        // skips only this variable. The loop goes on with the remaining names.
+                        if (result < 0)
+                        {
+                            CTraceWrapper.TraceMessage(mEDD_Trace_Level.LEVEL_WARNING, mEDD_Trace_FunctionType.pdmUI,
+                                c_StrModuleName,
+                                "ArchiveDataFactory.AquireData",
+                                "EDD_GetAttribute(..) returned error! RetVal={0} Handle={1} Variable={2}",
+                                result, hEDDObject, varName);
+                        }
+                        else
+                        {
+                            double dValue;
+
+                            if (ConvertValue(stringValue, out dValue))
+                            {
+                                ushort status = 0;
+                                // The status read result is assigned but not checked. The value is
+                                // archived even if reading the status fails.
+                                result = CEddOMApiWrapper.EDD_GetAttributeStatusFlags(hEDDObject, varName, ref status);
+                                EDD_ATTRIBUTESTATUS varStatus = (EDD_ATTRIBUTESTATUS) status;
+                                DateTime dtCurrentTimeStamp = DateTime.Now;
+                                WriteToArchive(varName, dtCurrentTimeStamp, dValue, varStatus);
+                            }
                         }
                     }
-                }
 
-                // Raised once per read cycle with all values converted in that cycle. It is raised
-                // even when the list is empty, for example when every variable failed.
-                NewDataArrayEvent?.Invoke(this, m_DataInfoArgsList);
-                m_DataInfoArgsList.Clear();
+                    // Raised once per read cycle with all values converted in that cycle. It is raised
+                    // even when the list is empty, for example when every variable failed.
+                    NewDataArrayEvent?.Invoke(this, m_DataInfoArgsList);
+                    m_DataInfoArgsList.Clear();
+                }
             }
             catch (Exception ex)
             {
@@ -853,10 +864,14 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                 }
                 // Clears the list that WriteToArchive fills, so NewDataArrayEvent carries just
                 // this one entry. Listeners get the same list instance that AcquireData reuses, so
-                // they must not keep it.
-                m_DataInfoArgsList.Clear();
-                WriteToArchive(variableName, dtCurrentTimeStamp, dValue, status);
-                NewDataArrayEvent?.Invoke(this, m_DataInfoArgsList);
+                // they must not keep it. AcquireData fills the same list on another thread, under
+                // the same lock.
+                lock (m_DataInfoArgsList)
+                {
+                    m_DataInfoArgsList.Clear();
+                    WriteToArchive(variableName, dtCurrentTimeStamp, dValue, status);
+                    NewDataArrayEvent?.Invoke(this, m_DataInfoArgsList);
+                }
             }
         }
 
