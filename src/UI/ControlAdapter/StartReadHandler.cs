@@ -1363,7 +1363,11 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             srh.SuspendAllRefreshActions();
 
             // get copy of startreadjobs
-            IJob[] jobs = srh.m_ActiveCyclicJobs.Values.ToArray();
+            IJob[] jobs;
+            lock (srh.m_ActiveCyclicJobLock)
+            {
+                jobs = srh.m_ActiveCyclicJobs.Values.ToArray();
+            }
 
             srh.JobExecuting?.Invoke(srh, new StartReadHandlerEventArgs(transferJob, JobType.Transfer));
 
@@ -1730,7 +1734,11 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 
                         // Snapshot of every active read, stopped with internal stops so the same
                         // jobs can be restarted after EndRead.
-                        IJob[] jobs = srh.m_ActiveCyclicJobs.Values.ToArray();
+                        IJob[] jobs;
+                        lock (srh.m_ActiveCyclicJobLock)
+                        {
+                            jobs = srh.m_ActiveCyclicJobs.Values.ToArray();
+                        }
 
                         //save cyclic jobs and stop all the execution
                         foreach (IJob startReadJob in jobs)
