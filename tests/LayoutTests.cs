@@ -83,7 +83,7 @@ namespace Pdm.UI.Tests
                 Assert.Equal(string.Empty, upper.ToPrintableText().Value);
 
                 Assert.Equal("Hello", LayoutControlBase.GetString(typeof(TextDisplay), "Greeting"));
-                Assert.Null(LayoutControlBase.GetString(typeof(TextDisplay), "Missing"));
+                Assert.StartsWith("A text for key 'Missing'", LayoutControlBase.GetString(typeof(TextDisplay), "Missing"));
                 Assert.Null(LayoutControlBase.GetImage(typeof(TextDisplay), "Greeting"));
 
                 var font = new Font(FontFamily.GenericMonospace, 9);

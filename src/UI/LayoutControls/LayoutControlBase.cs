@@ -624,9 +624,9 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
             {
                 try
                 {
-                    // A key that is missing returns null here without throwing, so the en-US
-                    // fallback runs only when a NullReferenceException is raised.
-                    s = resMan.GetString(key);
+                    // A key that is missing returns null, which is raised as a
+                    // NullReferenceException, so the en-US fallback and then the error text run.
+                    s = resMan.GetString(key) ?? throw new NullReferenceException();
                 }
 
                 catch (System.NullReferenceException)
@@ -634,7 +634,7 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
                     // try to get the backup value from EN
                     try
                     {
-                        s = resMan.GetString(key, new System.Globalization.CultureInfo("en-US"));
+                        s = resMan.GetString(key, new System.Globalization.CultureInfo("en-US")) ?? throw new NullReferenceException();
                     }
                     catch (System.NullReferenceException)
                     {
