@@ -31,7 +31,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             bool internalJob, DLG_ChangeItemCacheState dlg)
             : base(hEddOmObject, internalJob, ownerInfo)
         {
-            m_JobType = JobType.DiagnosticsJob;
+            m_JobType = JobType.DoDiagnosis;
             m_Form = form;
             m_ViewWorkingContext = null;
             DlgItemCacheStateChanged = dlg;
@@ -53,7 +53,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             bool internalJob, DLG_ChangeItemCacheState dlg)
             : base(hEddOmObject, internalJob, ownerInfo)
         {
-            m_JobType = JobType.DiagnosticsJob;
+            m_JobType = JobType.DoDiagnosis;
             m_Form = null;
             m_ViewWorkingContext = viewWorkingContext;
             DlgItemCacheStateChanged = dlg;

@@ -1,23 +1,18 @@
 namespace Siemens.Automation.Pdm.UI.ControlAdapter
 {
     /// <summary>
-    /// Kind of a job of the StartReadHandler; a second spelling of a kind is an alias of the same value.
+    /// Kind of a job of the StartReadHandler.
     /// </summary>
     public enum JobType
     {
         StartRead,
-        StartReadWithCyle,
-        StartReadWithCycleTime = StartReadWithCyle,
+        StartReadWithCycleTime,
         StartCyclicRead,
-        CyclicReadJob = StartCyclicRead,
         StopRead,
         StopCyclicRead,
         Transfer,
         PostReadActions,
-        PostReadActionsJob = PostReadActions,
         DoDiagnosis,
-        DiagnosticsJob = DoDiagnosis,
-        Diagnosis = DoDiagnosis,
         DoMethod,
         RefreshAction,
         DO_TEMPLATE

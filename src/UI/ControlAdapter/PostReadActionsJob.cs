@@ -34,7 +34,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             DLG_ChangeItemCacheState dlg)
             : base(hEddOmObject, internalJob, ownerInfo)
         {
-            m_JobType = JobType.PostReadActionsJob;
+            m_JobType = JobType.PostReadActions;
             // The list is kept by reference, so later changes by the caller are visible to the
             // job.
             MenuItems = menuItems;
@@ -62,7 +62,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             DLG_ChangeItemCacheState dlg)
             : base(hEddOmObject, internalJob, ownerInfo)
         {
-            m_JobType = JobType.PostReadActionsJob;
+            m_JobType = JobType.PostReadActions;
             MenuItems = menuItems;
             m_Form = null;
             m_ViewWorkingContext = viewWorkingContext;

@@ -83,7 +83,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             CycleTime = Math.Max(cycleTime, c_MinCycleTime);
             HasCycleTime = true;
             m_CyclicCallBackDlg = dlg;
-            m_JobType = JobType.CyclicReadJob;
+            m_JobType = JobType.StartCyclicRead;
             // The job starts listening for attribute changes only after the worker, its lock and
             // the delegate are set up, because the handler uses all of them.
             CEddOMApiWrapper.EDD_RegisterAttributesChangedNotify(OnAttributeChangedNotify);

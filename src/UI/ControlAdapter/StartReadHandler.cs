@@ -306,10 +306,10 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 
                             switch (job.JobType)
                             {
-                                // StartReadWithCyle shares the start list with plain StartRead.
+                                // StartReadWithCycleTime shares the start list with plain StartRead.
                                 // ExecuteStartReadJob tells them apart by JobType.
                                 case JobType.StartRead:
-                                case JobType.StartReadWithCyle:
+                                case JobType.StartReadWithCycleTime:
                                     jobCollection.StartReadJobs.Add(job);
                                     break;
                                 case JobType.StartCyclicRead:
@@ -664,7 +664,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                             break;
 
                         case JobType.StartRead:
-                        case JobType.StartReadWithCyle:
+                        case JobType.StartReadWithCycleTime:
                             JobExecuting?.Invoke(this, new StartReadHandlerEventArgs(job, job.JobType));
                             
                             // Pre-read actions run only the first time a job starts. Later
@@ -694,10 +694,10 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                             c_StrModuleName, "StartReadHandler.ExecuteStartReadJob",
                                             "PRE Executing StartRead {0}", siJob);
 
-                            // A StartReadWithCyle job reads with the cyclic API. Its order ids
+                            // A StartReadWithCycleTime job reads with the cyclic API. Its order ids
                             // must later be ended with EDD_StopCyclicRead, and the stop executor
                             // does this by JobType.
-                            if (JobType.StartReadWithCyle == siJob.JobType)
+                            if (JobType.StartReadWithCycleTime == siJob.JobType)
                             {
                                 StartReadWithCycleTimeJob srwct = siJob as StartReadWithCycleTimeJob;
                                 if ((null != srwct) && (null != srwct.VariableInfoContainer) && (null != srwct.VariableInfoContainer.VariableInfos))
@@ -956,7 +956,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     //perform deferred end read command
                     switch (startReadJob.JobType)
                     {
-                        case JobType.StartReadWithCyle:
+                        case JobType.StartReadWithCycleTime:
                             foreach (var item in startReadJob.OrderIdsCommunication)
                             {
                                 result = CEddOMApiWrapper.EDD_StopCyclicRead(item.OrderId);
@@ -2570,7 +2570,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                        "Executing Job directly for EddObject {0}, JobID {1} and JobType {2}", job.EddOmObject, job.JobId, job.JobType);
                 //in contrast to the normal execution - interlocked direct execution of job
                 // Only the listed types run directly, and only there: a job run here and also queued
-                // would run twice. StartReadWithCyle and any other type go to the queue only.
+                // would run twice. StartReadWithCycleTime and any other type go to the queue only.
                 switch (job.JobType)
 				{
                     case JobType.DoDiagnosis:
@@ -2658,7 +2658,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                             readJob.StopJobExists = true;
                                         }
                                         // Only StartRead and StartCyclicRead get a stop here.
-                                        // StartReadWithCyle jobs of the object stay active.
+                                        // StartReadWithCycleTime jobs of the object stay active.
                                         AddStopRead(job.EddOmObject, job.OwnerInfo, job.JobId);
                                         break;
                                     }
@@ -2796,7 +2796,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     if (null != jobStart)
                     {
                         // Diagnosis jobs never keep a form from closing.
-                        if (jobStart.JobType == JobType.Diagnosis)
+                        if (jobStart.JobType == JobType.DoDiagnosis)
                             continue;
 
                         switch (ownerInfo.OwnerType)

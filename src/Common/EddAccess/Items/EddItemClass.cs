@@ -5,7 +5,6 @@ namespace Siemens.Automation.Pdm.Common.EddAccess.Items
     /// </summary>
     public enum EddItemClass
     {
-        Variable = 1,
-        VARIABLE = Variable
+        Variable = 1
     }
 }

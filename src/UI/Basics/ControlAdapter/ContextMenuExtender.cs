@@ -24,7 +24,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.ControlAdapter
 
             // Only writable variables get the bulk entry.
             if ( ( eddItem != null ) &&
-                ( eddItem.ItemClass == EddItemClass.VARIABLE ) &&
+                ( eddItem.ItemClass == EddItemClass.Variable ) &&
                 ( contextMenu != null ) &&
                 ( !eddItem.ReadOnly ))
             {
