@@ -64,7 +64,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
         /// <summary>
         ///     This is a syncroot object for thread safety.
         /// </summary>
-        private static readonly object s_LockFactroyCache = new object();
+        private static readonly object s_LockFactoryCache = new object();
 
         /// <summary>
         ///     This is a dictionary of packages currently holded in memory. This cache holded until the application finalized.
@@ -74,7 +74,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
         /// <summary>
         ///     This is a factory with functionality for ui packages.
         /// </summary>
-        private static volatile IDictionary<string, IUIPackage> s_UIPackageFactroyCache;
+        private static volatile IDictionary<string, IUIPackage> s_UIPackageFactoryCache;
 
         /// <summary>
         /// The delegate passed to the native progress registration is kept in this field so the
@@ -96,7 +96,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
         /// <summary>
         ///     This lock object is responsible for a thread save registration.
         /// </summary>
-        private readonly object m_LockGloabalList;
+        private readonly object m_LockGlobalList;
 
         /// <summary>
         ///     This event is raised when a form or dialog is created or closed by the factory.
@@ -111,7 +111,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
             // The package list and its lock are created before anything else in the constructor.
             // The native registrations that follow may call back into this instance.
             m_GlobalUIPackages = new Dictionary<string, IUIPackage>();
-            m_LockGloabalList = new object();
+            m_LockGlobalList = new object();
             // Both native progress callbacks are registered during construction. This means the
             // first GetInstance call connects native progress reporting to the progress dialog
             // handler.
@@ -181,13 +181,13 @@ namespace Siemens.Automation.Pdm.UI.Factory
 
             // The package-instance cache is keyed by BuildAssemblyID. It is shared by all callers
             // and, like the assembly cache, is only ever added to.
-            if (s_UIPackageFactroyCache == null)
+            if (s_UIPackageFactoryCache == null)
             {
-                lock (s_LockFactroyCache)
+                lock (s_LockFactoryCache)
                 {
-                    if (s_UIPackageFactroyCache == null)
+                    if (s_UIPackageFactoryCache == null)
                     {
-                        s_UIPackageFactroyCache = new Dictionary<string, IUIPackage>();
+                        s_UIPackageFactoryCache = new Dictionary<string, IUIPackage>();
                     }
                 }
             }
@@ -351,7 +351,6 @@ namespace Siemens.Automation.Pdm.UI.Factory
                         Thread.CurrentThread.CurrentUICulture = cultureUIInfo;
 
                         Thread.CurrentThread.CurrentCulture = cultureInfo;
-                        Application.CurrentCulture = cultureInfo;
                         Application.CurrentCulture = cultureInfo;
                         CultureInfo.CurrentCulture = cultureInfo;
                         CultureInfo.CurrentUICulture = cultureUIInfo;
@@ -534,20 +533,20 @@ namespace Siemens.Automation.Pdm.UI.Factory
             if (!m_GlobalUIPackages.Keys.Contains(assemblyId))
             {
                 // pr: thread save works OK
-                lock (m_LockGloabalList)
+                lock (m_LockGlobalList)
                 {
                     if (!m_GlobalUIPackages.Keys.Contains(assemblyId))
                     {
                         // GetUIPackageFactory may load an assembly and create an instance while
-                        // m_LockGloabalList is held. It also takes the static cache locks, always
+                        // m_LockGlobalList is held. It also takes the static cache locks, always
                         // after this one.
-                        var factroyPackage = GetUIPackageFactory(packageInfo);
-                        if (factroyPackage != null)
+                        var factoryPackage = GetUIPackageFactory(packageInfo);
+                        if (factoryPackage != null)
                         {
                             // Packages are stored in the order they were registered. Every
                             // dispatch method iterates this dictionary and stops at the first
                             // package that gives a result.
-                            m_GlobalUIPackages.Add(assemblyId, factroyPackage);
+                            m_GlobalUIPackages.Add(assemblyId, factoryPackage);
                             registerSuccessed = true;
                         }
                     }
@@ -586,7 +585,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
 
             // The method returns null both when the key is already registered and when the package
             // could not be created, so callers cannot tell the two apart.
-            IUIPackage factroyPackage = null;
+            IUIPackage factoryPackage = null;
 
             // The key includes AssemblyVersion when the info carries one. The same assembly and
             // factory can therefore be registered once per version.
@@ -594,21 +593,21 @@ namespace Siemens.Automation.Pdm.UI.Factory
             if (!m_GlobalUIPackages.Keys.Contains(assemblyId))
             {
                 // pr: thread save works OK
-                lock (m_LockGloabalList)
+                lock (m_LockGlobalList)
                 {
                     if (!m_GlobalUIPackages.Keys.Contains(assemblyId))
                     {
-                        factroyPackage = GetUIPackageFactory(packageInfo);
-                        if (factroyPackage != null)
+                        factoryPackage = GetUIPackageFactory(packageInfo);
+                        if (factoryPackage != null)
                         {
-                            m_GlobalUIPackages.Add(assemblyId, factroyPackage);
+                            m_GlobalUIPackages.Add(assemblyId, factoryPackage);
                         }
                     }
                 }
             }
 
             // On success, this is the instance that was just stored in the global list.
-            return factroyPackage;
+            return factoryPackage;
         }
 
         /// <summary>
@@ -632,7 +631,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
             if (m_GlobalUIPackages.Keys.Contains(assemblyId))
             {
                 // pr: thread save works OK
-                lock (m_LockGloabalList)
+                lock (m_LockGlobalList)
                 {
                     // The key is checked again under the lock, because another thread may have
                     // removed it since the unlocked test.
@@ -662,7 +661,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
             if (m_GlobalUIPackages != null)
             {
                 // pr: thread save works OK
-                lock (m_LockGloabalList)
+                lock (m_LockGlobalList)
                 {
                     if (m_GlobalUIPackages != null)
                     {
@@ -683,7 +682,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
         public IDictionary<string, IUIPackage> GlobalUIPackages
         {
             // The live dictionary is returned, not a copy. Changes made through it bypass
-            // m_LockGloabalList.
+            // m_LockGlobalList.
             get { return m_GlobalUIPackages; }
         }
         #endregion Methods
@@ -2005,26 +2004,26 @@ namespace Siemens.Automation.Pdm.UI.Factory
             // rootObject is not checked for null, and each package decides what to do with it.
             CheckFactoryConfiguration();
 
-            IFrameApplication frameApplcation = null;
+            IFrameApplication frameApplication = null;
             foreach (var package in m_GlobalUIPackages.Values)
             {
                 try
                 {
                     // args is passed as the same array to every package, so a package that changes
                     // it affects the packages asked after it.
-                    frameApplcation = package.CreateFrameApplication(rootObject, applicationViewType, args);
+                    frameApplication = package.CreateFrameApplication(rootObject, applicationViewType, args);
                 }
                 catch (NotImplementedException)
                 {
-                    frameApplcation = null;
+                    frameApplication = null;
                 }
 
-                if (frameApplcation != null)
+                if (frameApplication != null)
                 {
                     break;
                 }
             }
-            return frameApplcation;
+            return frameApplication;
         }
 
         /// <summary>
@@ -2315,23 +2314,21 @@ namespace Siemens.Automation.Pdm.UI.Factory
             {
                 // A Windows Forms control owner marshals to its own thread. This way the box never
                 // runs on a thread other than its owner's.
-                var c = owner as Control;
+                var ownerControl = owner as Control;
 
-                if (c != null)
+                if (ownerControl != null)
                 {
-                    var invokeTo = c;
-
-                    if (invokeTo.InvokeRequired)
+                    if (ownerControl.InvokeRequired)
                     {
                         var d = new DelegateShowMessageBoxInternal(ShowMessageBoxInternal);
 
-                        result = (DialogResult)invokeTo.Invoke(
+                        result = (DialogResult)ownerControl.Invoke(
                             d,
-                            new object[] { c, caption, text, detailedText, buttons, defaultButton, icon });
+                            new object[] { ownerControl, caption, text, detailedText, buttons, defaultButton, icon });
                     }
                     else
                     {
-                        result = ShowMessageBoxInternal(c, caption, text, detailedText, buttons, defaultButton, icon);
+                        result = ShowMessageBoxInternal(ownerControl, caption, text, detailedText, buttons, defaultButton, icon);
                     }
                 }
                 else
@@ -2526,11 +2523,10 @@ namespace Siemens.Automation.Pdm.UI.Factory
                     // and that value is read back after Invoke returns.
                     var parameter = new object[] { owner, caption, text, defaultValue, returnValue };
                     result = (DialogResult)mainWindowControl.Invoke(d, parameter);
-                    var returnResult = parameter[4];
                     // Index 4 is the position of returnValue in DelegateShowInputBoxInternal.
                     // Reordering the delegate's parameters requires changing this index in all
                     // three branches.
-                    returnValue = returnResult is string ? (string)returnResult : string.Empty; ;
+                    returnValue = parameter[4] as string ?? string.Empty;
                 }
                 else
                 {
@@ -2542,25 +2538,22 @@ namespace Siemens.Automation.Pdm.UI.Factory
             {
                 // A control owner marshals to its own thread, and the result is read back through
                 // the argument array in the same way as above.
-                var c = owner as Control;
+                var ownerControl = owner as Control;
 
-                if (c != null)
+                if (ownerControl != null)
                 {
-                    var invokeTo = c;
-
-                    if (invokeTo.InvokeRequired)
+                    if (ownerControl.InvokeRequired)
                     {
                         var d = new DelegateShowInputBoxInternal(ShowInputBoxInternal);
 
                         var parameter = new object[] { owner, caption, text, defaultValue, returnValue };
-                        result = (DialogResult)invokeTo.Invoke(d, parameter);
+                        result = (DialogResult)ownerControl.Invoke(d, parameter);
 
-                        var returnResult = parameter[4];
-                        returnValue = returnResult is string ? (string)returnResult : string.Empty;
+                        returnValue = parameter[4] as string ?? string.Empty;
                     }
                     else
                     {
-                        result = ShowInputBoxInternal(c, caption, text, defaultValue, out returnValue);
+                        result = ShowInputBoxInternal(ownerControl, caption, text, defaultValue, out returnValue);
                     }
                 }
                 else
@@ -2575,8 +2568,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
 
                         var parameter = new object[] { owner, caption, text, defaultValue, returnValue };
                         result = (DialogResult)invokeTo.Invoke(d, parameter);
-                        var returnResult = parameter[4];
-                        returnValue = returnResult is string ? (string)returnResult : string.Empty;
+                        returnValue = parameter[4] as string ?? string.Empty;
                     }
                     else
                     {
@@ -2703,24 +2695,22 @@ namespace Siemens.Automation.Pdm.UI.Factory
             }
             else
             {
-                var c = owner as Control;
+                var ownerControl = owner as Control;
 
-                if (c != null)
+                if (ownerControl != null)
                 {
-                    var invokeTo = c;
-
-                    if (invokeTo.InvokeRequired)
+                    if (ownerControl.InvokeRequired)
                     {
                         var d = new DelegateShowSearchForm(ShowSearchFormInternal);
 
                         // When the owner is a control, that control itself is passed to the
                         // internal method, not the original IWin32Window reference. Both point to
                         // the same object.
-                        result = (ISearchForm)invokeTo.Invoke(d, new object[] { c });
+                        result = (ISearchForm)ownerControl.Invoke(d, new object[] { ownerControl });
                     }
                     else
                     {
-                        result = ShowSearchFormInternal(c);
+                        result = ShowSearchFormInternal(ownerControl);
                     }
                 }
                 else
@@ -3177,18 +3167,18 @@ namespace Siemens.Automation.Pdm.UI.Factory
         /// </summary>
         private static IUIPackage GetUIPackageFactory(IUIPackageInfo packageInfo)
         {
-            IUIPackage factroyPackage = null;
+            IUIPackage factoryPackage = null;
             Assembly assembly = null;
             var assemblyId = BuildAssemblyID(packageInfo);
             // The whole lookup and creation runs under the factory cache lock. Two callers
             // therefore never create two instances for the same key.
-            lock (s_LockFactroyCache)
+            lock (s_LockFactoryCache)
             {
-                if (s_UIPackageFactroyCache.Keys.Contains(assemblyId))
+                if (s_UIPackageFactoryCache.Keys.Contains(assemblyId))
                 {
-                    factroyPackage = s_UIPackageFactroyCache[assemblyId];
+                    factoryPackage = s_UIPackageFactoryCache[assemblyId];
                 }
-                if (factroyPackage == null)
+                if (factoryPackage == null)
                 {
                     // The assembly cache is keyed by file name only, so different versions of one
                     // file share a single entry.
@@ -3219,19 +3209,19 @@ namespace Siemens.Automation.Pdm.UI.Factory
                                 // The file is looked up next to the assembly containing UIFactory.
                                 // Application.StartupPath is used only when that directory cannot
                                 // be determined.
-                                var assamblyFile =
+                                var assemblyFile =
                                     Path.Combine(
                                         Path.GetDirectoryName(Assembly.GetAssembly(typeof(UIFactory)).Location) ??
                                         Application.StartupPath, packageInfo.AssemblyName);
                                 // A missing file is not an error here. The method then returns
                                 // null, and RegisterUIPackage returns false.
-                                if (File.Exists(assamblyFile))
+                                if (File.Exists(assemblyFile))
                                 {
                                     try
                                     {
                                         // LoadFrom loads in the load-from context, so dependencies
                                         // are also looked up in the package's folder.
-                                        assembly = Assembly.LoadFrom(assamblyFile);
+                                        assembly = Assembly.LoadFrom(assemblyFile);
                                     }
                                     catch (ArgumentNullException ane)
                                     {
@@ -3321,7 +3311,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
                             }
                         }
                     }
-                    if (factroyPackage == null && assembly != null)
+                    if (factoryPackage == null && assembly != null)
                     {
                         var typeName = packageInfo.FullFactoryName;
                         object instance;
@@ -3382,10 +3372,10 @@ namespace Siemens.Automation.Pdm.UI.Factory
                         // method returns null without tracing.
                         if (instance != null)
                         {
-                            factroyPackage = instance as IUIPackage;
+                            factoryPackage = instance as IUIPackage;
                             // A type that exists but does not implement IUIPackage is traced and
                             // not cached. It is created again on the next attempt.
-                            if (factroyPackage == null)
+                            if (factoryPackage == null)
                             {
                                 CTraceWrapper.TraceMessage(
                                     mEDD_Trace_Level.EDD_TRACE_WARNING,
@@ -3397,9 +3387,9 @@ namespace Siemens.Automation.Pdm.UI.Factory
                             {
                                 // The key is checked again before adding, although the lock
                                 // already guarantees it was absent at the start of this call.
-                                if (!s_UIPackageFactroyCache.Keys.Contains(assemblyId))
+                                if (!s_UIPackageFactoryCache.Keys.Contains(assemblyId))
                                 {
-                                    s_UIPackageFactroyCache.Add(assemblyId, factroyPackage);
+                                    s_UIPackageFactoryCache.Add(assemblyId, factoryPackage);
                                 }
                             }
                         }
@@ -3408,7 +3398,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
             }
             // The instance is shared through the static cache. Every factory key with the same
             // assembly, type and version uses the same package object.
-            return factroyPackage;
+            return factoryPackage;
         }
         #endregion
 
