@@ -15,18 +15,18 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 
         public RefreshActionJob(
             uint hEddObject,
-            bool interalJob,
+            bool internalJob,
             OwnerInfo ownerInfo,
             MethodInvoker dlgStartTimer,
             MethodInvoker dlgStopTimer,
-            object archivDataFactory)
-            : base(hEddObject, interalJob, ownerInfo)
+            object archiveDataFactory)
+            : base(hEddObject, internalJob, ownerInfo)
         
         {
             m_JobType = JobType.RefreshAction;
             m_DlgStartTimer = dlgStartTimer;
             m_DlgStopTimer = dlgStopTimer;
-            ArchivDataFactory = archivDataFactory;
+            ArchiveDataFactory = archiveDataFactory;
             // Starts at 1, so the timer counts as running and the first StopTimer ends it.
             m_TimerActive = 1;
         }
@@ -36,7 +36,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             get { return m_TimerActive > 0; }
         }
 
-        public object ArchivDataFactory { get; }
+        public object ArchiveDataFactory { get; }
 
         public void StartTimer()
         {

@@ -230,8 +230,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
         {
             // Handle, job id and delegate are captured here, so the worker uses the values present
             // at start even if the fields change later.
-            WorkerArgument tmpArgument = new WorkerArgument(EddOmObject, JobId, m_CyclicCallBackDlg);
-            m_CallBackWorker.RunWorkerAsync(tmpArgument);
+            m_CallBackWorker.RunWorkerAsync(new WorkerArgument(EddOmObject, JobId, m_CyclicCallBackDlg));
         }
 
         private void EventHandler_BackWorker_DoWork( object sender, DoWorkEventArgs doWorkEventArgs )
@@ -242,20 +241,20 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     "Callbackworker starts working!");
                 if (doWorkEventArgs.Argument is WorkerArgument)
                 {
-                    WorkerArgument tmpWorkerArgument = (WorkerArgument) doWorkEventArgs.Argument;
-                    uint eddObjecOmHandle = tmpWorkerArgument.EddObject;
-                    UInt64 callbackJobId = tmpWorkerArgument.JobId;
-                    CyclicReadDelegate dlg = tmpWorkerArgument.Delegate;
+                    WorkerArgument workerArgument = (WorkerArgument) doWorkEventArgs.Argument;
+                    uint eddOmObjectHandle = workerArgument.EddObject;
+                    UInt64 callbackJobId = workerArgument.JobId;
+                    CyclicReadDelegate dlg = workerArgument.Delegate;
                     // Checked again on the worker thread, because the job can become invalid or
                     // marked for disposal between the start and the actual run. A zero handle or
                     // zero job id skips the callback.
                     if (Valid && (!m_ToDispose) && (!m_Disposed) && 
-                        (eddObjecOmHandle > 0) && (callbackJobId > 0) && 
+                        (eddOmObjectHandle > 0) && (callbackJobId > 0) && 
                         dlg != null)
                     {
                         CTraceWrapper.TraceMessage(mEDD_Trace_Level.TRACE_LEVEL_INFO, mEDD_Trace_FunctionType.TRACE_FUNCTIONMASK_ACCESS, "Basics", nameof(StartCyclicReadJob)+".EventHandler_BackWorker_DoWork",
                             "---> Callback executing");
-                        dlg(eddObjecOmHandle, callbackJobId);
+                        dlg(eddOmObjectHandle, callbackJobId);
                         CTraceWrapper.TraceMessage(mEDD_Trace_Level.TRACE_LEVEL_INFO, mEDD_Trace_FunctionType.TRACE_FUNCTIONMASK_ACCESS, "Basics", nameof(StartCyclicReadJob)+".EventHandler_BackWorker_DoWork",
                             "<--- Callback executing");
                     }

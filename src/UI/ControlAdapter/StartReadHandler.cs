@@ -359,7 +359,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                     //-
                                     //we can take the Go_Home to not necessarily do the start operation again
                                     //only to stop it again at this run
-                                    IJob skipJob1 = null;
+                                    IJob skipCyclicJob = null;
                                     // Same cancellation as above for cyclic reads. It matches only
                                     // against StartCyclicRead jobs of the same object in this
                                     // pass.
@@ -367,17 +367,17 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                     {
                                         if (job.JobId == jobRunning.JobId)
                                         {
-                                            skipJob1 = jobRunning;
+                                            skipCyclicJob = jobRunning;
                                             break;
                                         }
                                     }
-                                    if (null != skipJob1)
+                                    if (null != skipCyclicJob)
                                     {
-                                        jobCollection.StartCyclicReadJobs.Remove(skipJob1);
+                                        jobCollection.StartCyclicReadJobs.Remove(skipCyclicJob);
 
                                         //these jobs will not not be handled in DoJobs-Loop
                                         // so the owner can clean up here
-                                        skipJob1.Dispose();
+                                        skipCyclicJob.Dispose();
                                         job.Dispose();
                                     }
                                     else
@@ -669,9 +669,9 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                             
                             // Pre-read actions run only the first time a job starts. Later
                             // restarts after a suspend, transfer or post-read step skip them.
-                            if (!siJob.PreRedActionsExecuted)
+                            if (!siJob.PreReadActionsExecuted)
                             {
-                                siJob.PreRedActionsExecuted = true;                                    
+                                siJob.PreReadActionsExecuted = true;                                    
                                 foreach (IEddItemMenu eddItemMenu in siJob.MenuItems)
                                 {
                                     CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
@@ -679,7 +679,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                     "Trying to execute PRE_READ_ACTIONS for MenuItem: {0}", eddItemMenu);
                                 
                                 
-                                    if ((eddItemMenu).HasPreReadActions)
+                                    if (eddItemMenu.HasPreReadActions)
                                     {
                                         CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
                                         c_StrModuleName, "StartReadHandler.ExecuteStartReadJob",
@@ -1139,7 +1139,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 	                {
 	                    // Snapshot of all active jobs, not only those of this object. Every active
 	                    // read in the handler is stopped and later restarted.
-	                    jobs = srh.m_ActiveCyclicJobs.Values.ToList().ToArray();
+	                    jobs = srh.m_ActiveCyclicJobs.Values.ToArray();
 	                }
 	                // Step 2: from here on, starts for this object that reach ExecuteStartReadJob
 	                // are parked in jobsToResume and are not run. The same list instance is kept
@@ -1319,15 +1319,15 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 				    IViewWorkingContext workingContext = domJob.ViewWorkingContext;
 				    if (null != workingContext)
 				    {
-				        DelegateEnableMainFormWithContext disableMainForm = EnableMainForm;
+				        DelegateEnableMainFormWithContext enableMainFormWithContext = EnableMainForm;
 				        // With a working context, EnableMainForm enables the context's own main
 				        // form and clears its activity indicator, not the form passed in.
-				        domJob.MainFormControl.BeginInvoke(disableMainForm, domJob.MainForm, true, workingContext, domJob.ActiveControl);
+				        domJob.MainFormControl.BeginInvoke(enableMainFormWithContext, domJob.MainForm, true, workingContext, domJob.ActiveControl);
 				    }
 				    else
 				    {
-				        DelegateEnableMainForm disableMainFormWithWorkingContext = EnableFormsForAction;
-				        domJob.MainFormControl.BeginInvoke(disableMainFormWithWorkingContext, domJob.MainFormControl, true, domJob.ActiveControl);
+				        DelegateEnableMainForm enableMainForm = EnableFormsForAction;
+				        domJob.MainFormControl.BeginInvoke(enableMainForm, domJob.MainFormControl, true, domJob.ActiveControl);
 				    }
 				}
 				else
@@ -1450,14 +1450,14 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     IViewWorkingContext workingContext = transferJob.ViewWorkingContext;
                     if (null != workingContext)
                     {
-                        DelegateEnableMainFormWithContext disableMainForm = EnableMainForm;
-                        transferJob.MainFormControl.BeginInvoke(disableMainForm, transferJob.MainForm, true,
+                        DelegateEnableMainFormWithContext enableMainFormWithContext = EnableMainForm;
+                        transferJob.MainFormControl.BeginInvoke(enableMainFormWithContext, transferJob.MainForm, true,
                             workingContext, transferJob.ActiveControl);
                     }
                     else
                     {
-                        DelegateEnableMainForm disableMainFormWithWorkingContext = EnableFormsForAction;
-                        transferJob.MainFormControl.BeginInvoke(disableMainFormWithWorkingContext, transferJob.MainFormControl, true, transferJob.ActiveControl);
+                        DelegateEnableMainForm enableMainForm = EnableFormsForAction;
+                        transferJob.MainFormControl.BeginInvoke(enableMainForm, transferJob.MainFormControl, true, transferJob.ActiveControl);
                     }
                 }
                 else
@@ -1491,7 +1491,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
         /// Executes the do template job.
         /// </summary>
         /// <param name="job">The job.</param>
-        private void ExecuteDoTempateJob(IJob job)
+        private void ExecuteDoTemplateJob(IJob job)
         {
             DoTemplateJob templateJob = job as DoTemplateJob;
             if (null == templateJob)
@@ -1517,7 +1517,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             if (null != templateJob.TemplateEddItem)
             {
                 CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
-                                    c_StrModuleName, "StartReadHandler.ExecuteDoTempateJob()",
+                                    c_StrModuleName, "StartReadHandler.ExecuteDoTemplateJob()",
                                     "PRE Executing Template", templateJob.TemplateEddItem);
                 try
                 {
@@ -1526,7 +1526,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                 catch (NullReferenceException nullRefExc)
                 {
                     CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_ERROR, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
-                                        c_StrModuleName, "StartReadHandler.ExecuteDoTempateJob()",
+                                        c_StrModuleName, "StartReadHandler.ExecuteDoTemplateJob()",
                                         "NullreferenceException occured during TemplateExecution - {0}: {1}", templateJob.TemplateEddItem, nullRefExc.Message);
                     // The same status substitution as for method jobs, so callers see one error
                     // for a null reference.
@@ -1535,13 +1535,13 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                 catch (Exception exc)
                 {
                     CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_ERROR, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
-                                        c_StrModuleName, "StartReadHandler.ExecuteDoTempateJob()",
+                                        c_StrModuleName, "StartReadHandler.ExecuteDoTemplateJob()",
                                         "NullreferenceException occured during TemplateExecution - {0}: {1}", templateJob.TemplateEddItem, exc.Message);
                     // As for a null reference, so the refresh actions resume and the job ends.
                     templateResult = -1876951039; // error 89300;
                 }
                 CTraceWrapper.TraceMessage(mEDD_Trace_Level.mEDD_TL_INFO, mEDD_Trace_FunctionType.mEDD_FUNCTYPE_CONTROLFW,
-                                    c_StrModuleName, "StartReadHandler.ExecuteDoTempateJob()",
+                                    c_StrModuleName, "StartReadHandler.ExecuteDoTemplateJob()",
                                     "POST Executing Template", templateJob.TemplateEddItem);
             }
 
@@ -1567,7 +1567,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 			}
 
 			// Unlock GUI
-			if( null != (templateJob).MainForm )
+			if( null != templateJob.MainForm )
 			{
 				DelegateEnableMainForm delegateMethod = EnableFormsForAction;
 				templateJob.MainFormControl.BeginInvoke(delegateMethod, templateJob.MainFormControl, true, null);				
@@ -1981,7 +1981,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                 {
                     // Equals is called on the stored factory. AddRefreshActions rejects null, so
                     // stored factories are never null.
-                    if (refreshActionJob.ArchivDataFactory.Equals(archiveDataFactory))
+                    if (refreshActionJob.ArchiveDataFactory.Equals(archiveDataFactory))
                     {
                         refreshActionJob.StopTimer();
                     }
@@ -1995,7 +1995,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             {
                 foreach (RefreshActionJob refreshActionJob in m_RefreshActionsJob.Values)
                 {
-                    if (refreshActionJob.ArchivDataFactory.Equals(archiveDataFactory))
+                    if (refreshActionJob.ArchiveDataFactory.Equals(archiveDataFactory))
                     {
                         refreshActionJob.StartTimer();
                     }
@@ -2422,7 +2422,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 		}
 
         /// <summary>
-        /// Add a DoTempate Job.
+        /// Add a DoTemplate Job.
         /// </summary>
         /// <param name="hEddOmObject">The Device Object</param>
         /// <param name="ownerInfo">Information about where to call in onPreCommunication and onPostCommunication</param>
@@ -2449,7 +2449,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
             }
 
             // Template jobs also run directly on a pool thread and never enter the worker queue.
-            DelegateDoJob dlg = new DelegateDoJob(ExecuteDoTempateJob);
+            DelegateDoJob dlg = new DelegateDoJob(ExecuteDoTemplateJob);
             dlg.BeginInvoke(job, iar =>
                 {
                     dlg.EndInvoke(iar);
@@ -2664,10 +2664,10 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                                     }
                                 case JobType.StartCyclicRead:
                                     {
-                                        StartReadJob cylicJob = job as StartReadJob;
-                                        if (null != cylicJob)
+                                        StartReadJob cyclicJob = job as StartReadJob;
+                                        if (null != cyclicJob)
                                         {
-                                            cylicJob.StopJobExists = true;
+                                            cyclicJob.StopJobExists = true;
                                         }
                                         AddStopCyclicRead(job.EddOmObject, job.OwnerInfo, job.JobId);
                                         break;
@@ -3113,7 +3113,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                 m_StartReadJobs = new List<T>();
                 m_StopCyclicReadJobs = new List<T>();
                 m_StopReadJobs = new List<T>();
-                m_TranferJobs = new List<T>();
+                m_TransferJobs = new List<T>();
                 m_PostReadActionsJobs = new List<T>();
                 m_DoDiagnosticsJobs = new List<T>();
             }
@@ -3144,10 +3144,10 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                     m_StopCyclicReadJobs = null;
                 }
 
-                if (null != m_TranferJobs)
+                if (null != m_TransferJobs)
                 {
-                    m_TranferJobs.Clear();
-                    m_TranferJobs = null;
+                    m_TransferJobs.Clear();
+                    m_TransferJobs = null;
                 }
 
                 if (null != m_PostReadActionsJobs)
@@ -3187,10 +3187,10 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
                 get { return m_StopCyclicReadJobs; }
             }
 
-            private List<T> m_TranferJobs;
+            private List<T> m_TransferJobs;
             public List<T> TransferJobs
             {
-                get { return m_TranferJobs; }
+                get { return m_TransferJobs; }
             }
 
             private List<T> m_PostReadActionsJobs;

@@ -73,7 +73,7 @@ namespace Siemens.Automation.Pdm.UI.ControlAdapter
 
         public bool StopJobExists { get; set; }
 
-        public bool PreRedActionsExecuted { get; set; }
+        public bool PreReadActionsExecuted { get; set; }
 
         /// <summary>
         /// Number of identifiers over all variable infos.
