@@ -81,25 +81,25 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 			m_FormOwner = owner;
 		}
 
-		private delegate int DelegteShowProgressWithAbortButton(string progressCaption, string progressMessage, int nStepsTotal, int nStepsPerformed, bool displayAbortButton);
-		private delegate int DelegteShowProgress(string progressCaption, string progressMessage, int nStepsTotal, int nStepsPerformed, UInt32 hEddObject);
+		private delegate int DelegateShowProgressWithAbortButton(string progressCaption, string progressMessage, int nStepsTotal, int nStepsPerformed, bool displayAbortButton);
+		private delegate int DelegateShowProgressOfObject(string progressCaption, string progressMessage, int nStepsTotal, int nStepsPerformed, UInt32 hEddObject);
 		private delegate void DelegateShowProgress(UInt32 hEddObject, bool performProgressDisplay);
 
 		public int ShowProgress(string progressCaption, string progressMessage, int nStepsTotal, int nStepsPerformed, bool displayAbortButton)
 		{
 			// A pending abort is consumed here: the state is reset to run, the dialog hidden, and
-			// 1 tells the caller to stop.
+			// the abort state tells the caller to stop.
 			if (m_ProgressState == PROGRESS_STATE.Progress_Abort)
 			{
 				m_ProgressState = PROGRESS_STATE.Progress_Run;
-				HideConrolProgressDialog();
-				return 1;
+				HideControlProgressDialog();
+				return (int)PROGRESS_STATE.Progress_Abort;
 			}
 			// Off the UI thread the call is queued, so the returned state is the one before this
 			// update runs.
 			if (m_FormOwner != null && m_FormOwner.InvokeRequired == true)
 			{
-                var delegateShowProgress = new DelegteShowProgressWithAbortButton(this.ShowProgressInternal);
+                var delegateShowProgress = new DelegateShowProgressWithAbortButton(this.ShowProgressInternal);
 				m_FormOwner.BeginInvoke(delegateShowProgress, new object[] {progressCaption, progressMessage, nStepsTotal, nStepsPerformed, displayAbortButton });
 				return (int)m_ProgressState;
 			}
@@ -108,8 +108,8 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 				ShowProgressInternal(progressCaption, progressMessage, nStepsTotal, nStepsPerformed, displayAbortButton);	
 				return (int)m_ProgressState;
 			}
-			// Not marshalled and not the PDM application type: nothing is shown and 0 is returned.
-			return 0;
+			// Not marshalled and not the PDM application type: nothing is shown and the run state is returned.
+			return (int)PROGRESS_STATE.Progress_Run;
 		}
 
         public int ShowProgress(string progressCaption, string progressMessage, int nStepsTotal, int nStepsPerformed, UInt32 hEddObject)
@@ -117,13 +117,13 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 			if (m_ProgressState == PROGRESS_STATE.Progress_Abort)
 			{
 				m_ProgressState = PROGRESS_STATE.Progress_Run;
-				HideConrolProgressDialog();
-				return 1;
+				HideControlProgressDialog();
+				return (int)PROGRESS_STATE.Progress_Abort;
 			}
 
 			if (m_FormOwner != null && m_FormOwner.InvokeRequired == true)
 			{
-				var delegateShowProgress = new DelegteShowProgress(this.ShowProgressInternal);
+				var delegateShowProgress = new DelegateShowProgressOfObject(this.ShowProgressInternal);
 				m_FormOwner.BeginInvoke(delegateShowProgress, new object[] { progressCaption, progressMessage, nStepsTotal, nStepsPerformed, hEddObject });
 				return (int)m_ProgressState;
 			}
@@ -132,7 +132,7 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 				ShowProgressInternal(progressCaption, progressMessage, nStepsTotal, nStepsPerformed, hEddObject);
 				return (int)m_ProgressState;
 			}
-			return 0;
+			return (int)PROGRESS_STATE.Progress_Run;
 		}
 
 		/// <summary>
@@ -164,7 +164,7 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
                 // Operations with fewer than 3 steps never show a dialog.
                 if (nTotalSteps < 3)
                 {
-                    return 0;
+                    return (int)PROGRESS_STATE.Progress_Run;
                 }
 				if (m_IsReadyToShowNewProgress == true)
 				{
@@ -188,21 +188,21 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 			{
                 if (nTotalSteps < 3)
                 {
-                    return 0;
+                    return (int)PROGRESS_STATE.Progress_Run;
                 }
 				if (IsResponsibleForDisplay == false)
 				{
 					m_Show = false;
 					return (int)m_ProgressState;
 				}
-				// The owned variant refuses object 0 and reports 1.
+				// The owned variant refuses object 0 and reports abort.
 				if (eddOmObject == 0)
-					return 1;
+					return (int)PROGRESS_STATE.Progress_Abort;
 
 				// Another object already owns a running progress, so this request is ignored.
 				if (m_IsReadyToShowNewProgress == false && m_EddOmObject != eddOmObject)
 				{
-					return 0;
+					return (int)PROGRESS_STATE.Progress_Run;
 				}
 
 				// new EddOmObject
@@ -250,7 +250,7 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 					if (IsResponsibleForDisplay == false &&
 						m_FormProgress != null && m_FormProgress.IsShown)
 					{
-						HideConrolProgressDialog();
+						HideControlProgressDialog();
 					}
 				}
 				else
@@ -282,7 +282,7 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 
 						if (IsResponsibleForDisplay == false)
 						{
-							HideConrolProgressDialog();
+							HideControlProgressDialog();
 						}
 					}
 				}
@@ -292,7 +292,7 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 		private void UpdateProgress(string progressCaption, string progressMessage, int nTotalSteps, int nPerformedSteps, bool displayAbortButton)
 		{
 			// A null or empty caption becomes an empty title.
-			m_DialogTitle = ((progressCaption != null) && (!string.IsNullOrEmpty(progressCaption))) ? progressCaption : string.Empty;
+			m_DialogTitle = !string.IsNullOrEmpty(progressCaption) ? progressCaption : string.Empty;
 			m_DialogMessageText = progressMessage;
 			m_DialogMaxNumberOfSteps = nTotalSteps;
 			m_DialogCurrentStepNumber = nPerformedSteps;
@@ -320,7 +320,7 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
 
 				if (m_FormProgress != null && m_FormProgress.IsShown)
 				{
-					HideConrolProgressDialog();
+					HideControlProgressDialog();
 				}
 			}
 		}
@@ -375,25 +375,25 @@ namespace Siemens.Automation.Pdm.UI.ProgressDialog
             }
 		}
 		private delegate void HideControlProgressDialogCallback();
-		private void HideConrolProgressDialog()
+		private void HideControlProgressDialog()
 		{
 			if (m_FormOwner != null && m_FormOwner.InvokeRequired == true)
 			{
-				var hideProgressDialogCallback = new HideControlProgressDialogCallback(this.HideConrolProgressDialog_Internal);
+				var hideProgressDialogCallback = new HideControlProgressDialogCallback(this.HideControlProgressDialog_Internal);
 				m_FormOwner.BeginInvoke(hideProgressDialogCallback);
 			}
 			else if (m_FormProgress != null && m_FormProgress.InvokeRequired == true)
 			{
 				// A dialog shown on its own thread is closed there.
-				m_FormProgress.BeginInvoke(new HideControlProgressDialogCallback(this.HideConrolProgressDialog_Internal));
+				m_FormProgress.BeginInvoke(new HideControlProgressDialogCallback(this.HideControlProgressDialog_Internal));
 			}
 			else
 			{
-				HideConrolProgressDialog_Internal();
+				HideControlProgressDialog_Internal();
 			}
 		}
 
-		private void HideConrolProgressDialog_Internal()
+		private void HideControlProgressDialog_Internal()
 		{
 			if (m_FormProgress != null)
 			{
