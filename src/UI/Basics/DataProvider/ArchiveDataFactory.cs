@@ -141,7 +141,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
         /// <summary>
         /// Timer-Tick not operative in this state
         /// </summary>
-        private bool m_TimerTickSupsended;
+        private bool m_TimerTickSuspended;
 
         /// <summary>
         /// Timer for offline update
@@ -576,7 +576,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                             c_StrModuleName, "StartOfflineCommunication",
                             "Starting Offline-Timer with CycleTime {0}", m_CycleTime);
                     }
-                    m_TimerTickSupsended = false;
+                    m_TimerTickSuspended = false;
                     m_OfflineTimer.Start();
                     CTraceWrapper.TraceMessage(mEDD_Trace_Level.LEVEL_INFORMATION, mEDD_Trace_FunctionType.pdmUI,
                         c_StrModuleName,
@@ -624,7 +624,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
             {
                 // Suspending by flag as well as by Stop covers a tick that was already queued when
                 // Stop was called. Such a tick then skips its work.
-                m_TimerTickSupsended = true;
+                m_TimerTickSuspended = true;
                 if (m_OfflineTimer != null)
                 {
                     CTraceWrapper.TraceMessage(mEDD_Trace_Level.LEVEL_INFORMATION, mEDD_Trace_FunctionType.pdmUI,
@@ -661,7 +661,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                         return;
                     }
                 }
-                if (m_OfflineTimer != null && !m_TimerTickSupsended)
+                if (m_OfflineTimer != null && !m_TimerTickSuspended)
                 {
                     // The timer is re-armed before the refresh and the read, so the period is
                     // measured from the start of the tick. A slow read shortens the gap to the
@@ -750,16 +750,16 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                             var hAttr = CEddlApiWrapper.EDDL_GetObject(hEDDRoot, varName, hEDDObject);
                             if (hEDDRoot != IntPtr.Zero)
                             {
-                                var obty = CEddlApiWrapper.EDDL_GetAttrValue(hAttr,
+                                var objectType = CEddlApiWrapper.EDDL_GetAttrValue(hAttr,
                                     EDDL_ATTRID.OBJECT_ATTR_TYPE, hEDDObject);
-                                if (obty != null)
+                                if (objectType != null)
                                 {
-                                    EDDL_TYPE ty = (EDDL_TYPE) Convert.ToInt16(obty);
+                                    EDDL_TYPE eddlType = (EDDL_TYPE) Convert.ToInt16(objectType);
                                     // Only Enum and MenuEnum variables are read as raw values here, so
                                     // ConvertValue gets their number instead of the display text. All
                                     // other types, and failed raw reads, fall back to
                                     // EDD_GetAttributeAsString below.
-                                    if (ty == EDDL_TYPE.Enum || ty == EDDL_TYPE.MenuEnum)
+                                    if (eddlType == EDDL_TYPE.Enum || eddlType == EDDL_TYPE.MenuEnum)
                                     {
                                         object value = null;
                                         result =

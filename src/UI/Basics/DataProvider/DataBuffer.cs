@@ -446,10 +446,10 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
             procValues = null;
             // -1 when the write position has just wrapped to 0; in that case the newer run is
             // empty and its search is skipped.
-            long tmpVarEnd = m_NextIndex - 1;
+            long newerRunEnd = m_NextIndex - 1;
             //note: if buffer ovrflow maximum index at maxSize
-            long tmpVarBegin = (m_BufferOverflow) ? m_NextIndex : 0;
-            long tmpMax = Capacity - 1;
+            long olderRunBegin = (m_BufferOverflow) ? m_NextIndex : 0;
+            long maxIndex = Capacity - 1;
             if (m_AProcessValue[LastIndex].TimeStamp < timeBegin)
             {
                 // interval is after the buffer end
@@ -461,30 +461,30 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                 return false;
             }
 
-            long tmpVarTempEnd;
-            long tmpVarTempBegin;
+            long foundEnd;
+            long foundBegin;
             bool bRetVal;
             List<ProcessValue> valueAsList = new List<ProcessValue>();
             // Search from NextIndex to the Buffer end.
             // It is possible, because the buffer is OVERFLOW  (the ideal case)
             if (m_BufferOverflow)
             {
-                tmpVarTempEnd = tmpMax;
-                bRetVal = FindFirst(tmpVarBegin, tmpMax, tmpVarBegin, timeBegin, out tmpVarTempBegin);
+                foundEnd = maxIndex;
+                bRetVal = FindFirst(olderRunBegin, maxIndex, olderRunBegin, timeBegin, out foundBegin);
                 if (bRetVal)
                 {
                     // Widens the result by one stored value before the range, so the line drawn
                     // into the visible area starts outside it.
-                    if (tmpVarTempBegin > tmpVarBegin)
+                    if (foundBegin > olderRunBegin)
                     {
                         // 235244: Show value before the zoom area if available
-                        tmpVarTempBegin--;
+                        foundBegin--;
                     }
-                    bRetVal = FindLast(tmpVarTempBegin, tmpMax, tmpMax, timeEnd, out tmpVarTempEnd);
+                    bRetVal = FindLast(foundBegin, maxIndex, maxIndex, timeEnd, out foundEnd);
                 }
                 if (bRetVal)
                 {
-                    for (long cnt = tmpVarTempBegin; cnt <= tmpVarTempEnd; cnt++)
+                    for (long cnt = foundBegin; cnt <= foundEnd; cnt++)
                     {
                         valueAsList.Add(m_AProcessValue[cnt]);
                     }
@@ -492,29 +492,29 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
             }
             // Search from the index 0 to the NextIndex of Buffer.
             // it is the case when buffer is not fully filled at the moment
-            if (tmpVarEnd >= 0)
+            if (newerRunEnd >= 0)
             {
-                tmpVarTempEnd = tmpVarEnd;
-                bRetVal = FindFirst(0, tmpVarEnd, 0, timeBegin, out tmpVarTempBegin);
+                foundEnd = newerRunEnd;
+                bRetVal = FindFirst(0, newerRunEnd, 0, timeBegin, out foundBegin);
                 if (bRetVal)
                 {
-                    if (tmpVarTempBegin > 0)
+                    if (foundBegin > 0)
                     {
                         // 235244: Show value before the zoom area if available
-                        tmpVarTempBegin--;
+                        foundBegin--;
                     }
-                    bRetVal = FindLast(tmpVarTempBegin, tmpVarEnd, tmpVarEnd, timeEnd, out tmpVarTempEnd);
+                    bRetVal = FindLast(foundBegin, newerRunEnd, newerRunEnd, timeEnd, out foundEnd);
                 }
                 if (bRetVal)
                 {
                     // Widens the result by one value after the range, but only within the newer
                     // run.
-                    if (tmpVarTempEnd < tmpVarEnd)
+                    if (foundEnd < newerRunEnd)
                     {
                         // 235244: Show value after the zoom area if available
-                        tmpVarTempEnd++;
+                        foundEnd++;
                     }
-                    for (long cnt = tmpVarTempBegin; cnt <= tmpVarTempEnd; cnt++)
+                    for (long cnt = foundBegin; cnt <= foundEnd; cnt++)
                     {
                         valueAsList.Add(m_AProcessValue[cnt]);
                     }
@@ -557,12 +557,12 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                 }
                 if (m_BufferOverflow)
                 {
-                    long tmpLastIndex = m_NextIndex - 1;
-                    if (tmpLastIndex < 0)
+                    long lastIndex = m_NextIndex - 1;
+                    if (lastIndex < 0)
                     {
-                        tmpLastIndex = Capacity - 1;
+                        lastIndex = Capacity - 1;
                     }
-                    return tmpLastIndex;
+                    return lastIndex;
                 }
                 return Count - 1;
             }
