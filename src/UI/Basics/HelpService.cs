@@ -524,7 +524,7 @@ namespace Siemens.Automation.Pdm.UI.Basics
         public static bool IsFFBlock(UInt32 hEDDObject, ref string blockType)
         {
             // suppose no FF-Block
-            bool b_isFFBlock = false;
+            bool isFFBlock = false;
             blockType = string.Empty;
 
             // get object class for hEDDObject
@@ -539,7 +539,7 @@ namespace Siemens.Automation.Pdm.UI.Basics
                 case mEDD_OBJECTCLASS.mEDD_CLASS_BLOCK_DEV:
                 case mEDD_OBJECTCLASS.mEDD_CLASS_BLOCK_HOST:
                 case mEDD_OBJECTCLASS.mEDD_CLASS_BLOCK_MANAGER:
-                    b_isFFBlock = true;
+                    isFFBlock = true;
 
                     break;
 
@@ -548,7 +548,7 @@ namespace Siemens.Automation.Pdm.UI.Basics
                     break;
             }
 
-            if (b_isFFBlock)
+            if (isFFBlock)
             {
                 // get CatPath belonging to hEDDObject
                 string catPath = string.Empty;
@@ -569,7 +569,7 @@ namespace Siemens.Automation.Pdm.UI.Basics
                 blockType = !string.IsNullOrEmpty(actualBlockType) ? actualBlockType : "Unknown";
             }
 
-            return b_isFFBlock;
+            return isFFBlock;
         }
 
         /// <summary>
@@ -581,12 +581,10 @@ namespace Siemens.Automation.Pdm.UI.Basics
             string fullFileName = string.Empty;
 
             // begin with the StartUpPath of the program
-            StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.Append(Application.StartupPath);
-            string appHelpPathName = stringBuilder.ToString();
+            string appHelpPathName = Application.StartupPath;
 
             // add the name part and the locale
-            stringBuilder = new StringBuilder();
+            StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append(c_AppHelpFilenameHead);
             stringBuilder.Append("_");
             stringBuilder.Append(GetAppHelpLanguageSuffix());
@@ -611,12 +609,10 @@ namespace Siemens.Automation.Pdm.UI.Basics
             string fullFileName = string.Empty;
 
             // begin with the StartUpPath of the program
-            StringBuilder stringBuilder = new StringBuilder();
-            stringBuilder.Append(Application.StartupPath);
-            string appHelpPathName = stringBuilder.ToString();
+            string appHelpPathName = Application.StartupPath;
 
             // add the name part and the locale
-            stringBuilder = new StringBuilder();
+            StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append(c_AppHelpFilenameHead);
             stringBuilder.Append("_");
             stringBuilder.Append(GetAppHelpLanguageSuffix());
@@ -713,13 +709,13 @@ namespace Siemens.Automation.Pdm.UI.Basics
             stringBuilder.Append(locale);
             stringBuilder.Append(@".chm");
 
-            string url2 = stringBuilder.ToString();
+            string helpFileName = stringBuilder.ToString();
 
-            if ((!string.IsNullOrEmpty(url2)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
+            if ((!string.IsNullOrEmpty(helpFileName)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
             {
                 // Example: for "C:\Dev\T15ET.ddl" with component ID 65637 and locale en-US, this
                 // gives "C:\Dev\T15ET_of_comp_65637_pdm_en-US.chm".
-                url = ddlDirectoryName + "\\" + url2;
+                url = ddlDirectoryName + "\\" + helpFileName;
             }
             return url;
         }
@@ -770,13 +766,13 @@ namespace Siemens.Automation.Pdm.UI.Basics
             stringBuilder.Append(locale);
             stringBuilder.Append(@".chm");
 
-            string url2 = stringBuilder.ToString();
+            string helpFileName = stringBuilder.ToString();
 
-            if ((!string.IsNullOrEmpty(url2)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
+            if ((!string.IsNullOrEmpty(helpFileName)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
             {
                 // Example: for "C:\Dev\Sample.ddl" with block type 6 and locale de-DE, this gives
                 // "C:\Dev\Sample_of_block_6_pdm_de-DE.chm".
-                url = ddlDirectoryName + "\\" + url2;
+                url = ddlDirectoryName + "\\" + helpFileName;
             }
             return url;
         }
@@ -810,13 +806,13 @@ namespace Siemens.Automation.Pdm.UI.Basics
             stringBuilder.Append(locale);
             stringBuilder.Append(@".chm");
 
-            string url2 = stringBuilder.ToString();
+            string helpFileName = stringBuilder.ToString();
 
-            if ((!string.IsNullOrEmpty(url2)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
+            if ((!string.IsNullOrEmpty(helpFileName)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
             {
                 // Example: for "C:\Dev\Sample.ddl" in English, this gives
                 // "C:\Dev\Sample_en-US.chm".
-                url = ddlDirectoryName + "\\" + url2;
+                url = ddlDirectoryName + "\\" + helpFileName;
             }
             return url;
         }
@@ -849,13 +845,13 @@ namespace Siemens.Automation.Pdm.UI.Basics
             stringBuilder.Append(locale);
             stringBuilder.Append(@".chm");
 
-            string url2 = stringBuilder.ToString();
+            string helpFileName = stringBuilder.ToString();
 
-            if ((!string.IsNullOrEmpty(url2)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
+            if ((!string.IsNullOrEmpty(helpFileName)) && (!string.IsNullOrEmpty(ddlDirectoryName)))
             {
                 // Example: for "C:\Dev\Sample.ddl" in German, this gives "C:\Dev\SampleA.chm",
                 // with no separator before the letter.
-                url = ddlDirectoryName + "\\" + url2;
+                url = ddlDirectoryName + "\\" + helpFileName;
             }
             return url;
         }

@@ -468,7 +468,7 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
                 // becomes the constant name; accName must not be null here or Contains throws.
                 if (accName.Contains("(noname"))
                 {
-                    accName = string.Format("{0}", s_AccStringConstantValue);
+                    accName = s_AccStringConstantValue;
                 }
 
                 if (accName.StartsWith("m_"))
@@ -490,23 +490,23 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
 
                 control.AccessibleName = accName;
 
-                foreach (Control control1 in control.Controls)
+                foreach (Control childControl in control.Controls)
                 {
                     // Unnamed children are named by their type, named ones by their Name, both
                     // under the parent's accessible name.
-                    if (string.IsNullOrEmpty(control1.Name))
+                    if (string.IsNullOrEmpty(childControl.Name))
                     { //Add the control type to the AccessibleName
-                        string typeString = control1.GetType().ToString();
-                        control1.AccessibleName = string.Format("{0}.{1}", accName, typeString.Substring(typeString.LastIndexOf('.') + 1));
+                        string typeString = childControl.GetType().ToString();
+                        childControl.AccessibleName = string.Format("{0}.{1}", accName, typeString.Substring(typeString.LastIndexOf('.') + 1));
                     }
                     else
-                        control1.AccessibleName = string.Format("{0}.{1}", accName, control1.Name);
+                        childControl.AccessibleName = string.Format("{0}.{1}", accName, childControl.Name);
 
-                    if (control1.Controls.Count != 0)
+                    if (childControl.Controls.Count != 0)
                     {
                         // Recurses only into children that have children of their own, so names
                         // build up as a dotted path down the tree.
-                        SetAccessibleName(control1, control1.AccessibleName);
+                        SetAccessibleName(childControl, childControl.AccessibleName);
                     }
                 }
             }
@@ -523,9 +523,9 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
             // first entry, and a null control throws.
             controlList.Add(control);
 
-            foreach (Control control1 in control.Controls)
+            foreach (Control childControl in control.Controls)
             {
-                CollectAllSubControls(control1, controlList);
+                CollectAllSubControls(childControl, controlList);
             }
         }
 
@@ -545,10 +545,7 @@ namespace Siemens.Automation.Pdm.UI.LayoutControls
             int totalWidth = columnWidhtLabel + columnWidthValue + columnWidthIcon + columnwidthUnit;
             int totalHeight = rowHeightLabel + rowHeightValue;
 
-            // Always empty, so the size set below is exactly the sum of the columns and rows.
-            Size calculatedNecessity = Size.Empty;
-
-            this.Size = new Size(totalWidth, totalHeight) - calculatedNecessity;
+            this.Size = new Size(totalWidth, totalHeight);
 
             // A maximum of 0 by 0 means no limit in Windows Forms, so the size set above is not
             // clamped.
