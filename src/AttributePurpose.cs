@@ -1,5 +1,3 @@
-using Siemens.Automation.Pdm;
-
 namespace Siemens.Automation.Pdm
 {
     // Attribute Purpose - EDD Attribute Schema

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using Siemens.Automation.Pdm.Common.UiCore.Utilities.Trace;
 using Siemens.Automation.Pdm.UI.Factory;
 using Siemens.Automation.Pdm.UI.SubControls;
 using Siemens.Automation.Pdm.UI.Basics;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Siemens.Automation.Pdm.Common.EddAccess;
 using Siemens.Automation.Pdm.Common.EddAccess.Items;
-using Siemens.Automation.Pdm.Common.EddAccess.Items.Propertys;
 using Siemens.Automation.Pdm.Common.EddAccess.ResourceService;
 using Siemens.Automation.Pdm.UI.ParameterView;
 
