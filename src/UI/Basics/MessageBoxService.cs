@@ -28,7 +28,7 @@ namespace Siemens.Automation.Pdm.UI.Basics
         /// </summary>
         public DialogResult ShowMessageBox(string text, Control parent, MessageBoxIcon icon)
         {
-            return ShowMessageBox(text, (IWin32Window)parent, icon, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+            return ShowMessageBox(text, parent, icon, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
         }
 
         /// <summary>

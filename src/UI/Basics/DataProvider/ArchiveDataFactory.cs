@@ -936,7 +936,7 @@ namespace Siemens.Automation.Pdm.UI.Basics.DataProvider
                         dValue = dateTimeValue.Ticks;
                         break;
                     }
-                    string convStr = Convert.ToString(stringValue).Replace(",", ".");
+                    string convStr = stringValue.Replace(",", ".");
                     try
                     {
                         TimeSpan timespanValue = TimeSpan.Parse(convStr);
